@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace PelvaLia.Controls
+{
+    public class CustomBottomTabbedPage : TabbedPage
+    {
+        public CustomBottomTabbedPage()
+        {
+        }
+    }
+}

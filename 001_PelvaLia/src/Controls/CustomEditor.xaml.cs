@@ -1,0 +1,10 @@
+using Xamarin.Forms;
+
+namespace PelvaLia.Controls
+{
+    public class CustomEditor : Editor
+    {
+        public CustomEditor()
+        {}
+    }
+}

@@ -1,0 +1,6 @@
+namespace PelvaLia.Helpers
+{
+    class LocalDateHelper
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace PelvaLia.Helpers
+{
+    public enum MenuType
+    {
+        Main,
+        AnalysisVisit,
+        AnalysisListing,
+        AnalysisSales,
+        AnalysisSKU,
+        FunctionListing,
+        Delivery
+    }
+}

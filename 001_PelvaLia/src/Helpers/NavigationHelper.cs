@@ -1,0 +1,29 @@
+using Xamarin.Forms;
+using System.Threading.Tasks;
+
+
+namespace PelvaLia.Helpers
+{
+    public static class NavigationHelper
+    {
+        private static bool navigating;
+
+        public static async Task PushAsync(INavigation navigation, Page page, bool animate = false)
+        {
+            if (navigating) return;
+
+            navigating = true;
+            await navigation.PushAsync(page, animate);
+            navigating = false;
+        }
+
+        public static async Task PushModalAsync(INavigation navigation, Page page, bool animate = false)
+        {
+            if (navigating) return;
+
+            navigating = true;
+            await navigation.PushModalAsync(page, animate);
+            navigating = false;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace PelvaLia.Helpers
+{
+    public enum PromptType
+    {
+        Success,
+        Failure,
+        Warn
+    }
+}

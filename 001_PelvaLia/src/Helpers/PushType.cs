@@ -1,0 +1,8 @@
+namespace PelvaLia.Helpers
+{
+    public enum PushType
+    {
+        Group,
+        Single
+    }
+}

@@ -1,0 +1,9 @@
+namespace PelvaLia.Helpers
+{
+    public enum RowType
+    {
+        TitleRow,
+        DataRow,
+        BlankRow
+    }
+}

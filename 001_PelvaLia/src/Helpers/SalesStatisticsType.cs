@@ -1,0 +1,10 @@
+namespace PelvaLia.Helpers
+{
+    public enum SalesStatisticsType
+    {
+        SalesQTY,
+        SalesItemQTY,
+        SalesAmount,
+        EbayFVF
+    }
+}

@@ -1,0 +1,11 @@
+namespace PelvaLia.Helpers
+{
+    public enum ShippedStatisticsType
+    {
+        ShippedItem,
+        SalesAmount,
+        ShippedActualShippingFee,
+        ShippedProductCost,
+        ShippedeBayFVF
+    }
+}

@@ -1,0 +1,11 @@
+namespace PelvaLia.Helpers
+{
+    public enum VisitStatisticsType
+    {
+        VisitCountry,
+        VisitOS,
+        VisitBrowser,
+        VisitDevices,
+        VisitDevicesType
+    }
+}

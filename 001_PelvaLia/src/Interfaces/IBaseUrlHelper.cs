@@ -1,0 +1,11 @@
+namespace PelvaLia.Interfaces
+{
+    public interface IBaseUrlHelper
+    {
+        /// <summary>
+        /// Platform-Specific logic
+        /// </summary>
+        /// <returns></returns>
+        string Get();
+    }
+}

@@ -1,0 +1,9 @@
+namespace PelvaLia.Interfaces
+{
+    using SQLite;
+
+    public interface ISQLiteHelper
+    {
+        SQLiteAsyncConnection GetAsyncConnection();
+    }
+}

@@ -1,0 +1,30 @@
+using PelvaLia.Helpers;
+using System;
+
+namespace PelvaLia.Models.EbayMsg
+{
+    /// <summary>
+    /// eBay Case 消息模板
+    /// </summary>
+    [Serializable]
+    public class EbayMsgTemplateCustomEntity
+    {
+        public Guid MsgTemplateKey { get; set; } = Guid.Empty;
+
+        public Guid AdminUserKey { get; set; } = Guid.Empty;
+
+        public string MsgTemplateID { get; set; } = string.Empty;
+
+        public int MsgTemplateType { get; set; }
+
+        public string Subject { get; set; } = string.Empty;
+
+        public string EBayMsgBody { get; set; } = string.Empty;
+
+        public string EmailBody { get; set; } = string.Empty;
+
+        public string Remark { get; set; } = string.Empty;
+
+        public int Total { get; set; }
+    }
+}

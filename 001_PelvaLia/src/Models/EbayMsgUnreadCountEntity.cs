@@ -1,0 +1,23 @@
+namespace PelvaLia.Models
+{
+    public class EbayMsgUnreadCountEntity
+    {
+
+        public int All { get; set; }
+        
+        public int FromEbay { get; set; }
+        
+        public int BeforeSale { get; set; }
+        
+        public int AfterSale { get; set; }
+        
+        public int General { get; set; }
+        
+        public int Payment { get; set; }
+        
+        public int Shipping { get; set; }
+        
+        public int MultipleItemShipping { get; set; }
+
+    }
+}

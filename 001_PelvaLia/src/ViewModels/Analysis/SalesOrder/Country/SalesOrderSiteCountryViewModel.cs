@@ -1,0 +1,105 @@
+using Newtonsoft.Json;
+using PelvaLia.Helpers;
+using PelvaLia.Models;
+using PelvaLia.ParamModels.Analysis;
+using PelvaLia.Services.Analysis;
+using System;
+using System.Windows.Input;
+
+using Xamarin.Forms;
+using I18NPortable;
+using System.Threading.Tasks;
+using Prism.Navigation;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PelvaLia.ViewModels.Analysis.SalesOrder.Country
+{
+    public class SalesOrderSiteCountryViewModel : BaseViewModel
+    {
+        string baseCacheKey = "PelvaLia.ViewModels.Analysis.Listing.Country.SalesOrderCarrierCountryViewModel";
+
+        private MobileGeneralTableCountListEntity mobileGeneralTableCountListEntity { get; set; }
+
+        public MobileGeneralTableCountListEntity MobileGeneralTableCountListEntity
+        {
+            get => mobileGeneralTableCountListEntity;
+            set
+            {
+                mobileGeneralTableCountListEntity = value;
+                RaisePropertyChanged(() => MobileGeneralTableCountListEntity);
+            }
+        }
+
+        public override async void InitializeAsync()
+        {
+            base.InitializeAsync();
+
+            IsBusy = true;
+
+            try
+            {
+                var param = new SalesDistributionEbaySiteSKUCountParam();
+                if (AppPreferences.CurrentSelectedEbayUserList != null)
+                {
+                    param.EbayUserKeys = AppPreferences.CurrentSelectedEbayUserList.Select(s => s.EbayUserKey).ToList();
+                }
+
+                param.TimeZone = UserInfoPreferences.TimeZone;
+                param.Type = AppPreferences.CurrentSelectedSalesOrderParamType;
+                param.StartDate = AnalysisDateHelper.BeforeYesterdayDate;
+                param.EndDate = AnalysisDateHelper.TodayDate;
+                var cacheParam = EncryptHelper.GetMD5(JsonConvert.SerializeObject(param));
+
+                var list = await CacheHelper.GetOrSetAsync(baseCacheKey + cacheParam, async () =>
+                {
+                    var resultData = await SalesOrderAnalysisService.GetSalesEbaySiteCountryCount(param);
+
+                    return CheckResultData(resultData);
+                }, DateTime.Now.AddMinutes(120));
+
+                //列表为空
+                if (list == null)
+                {
+                    LoadStatus = LoadMoreStatus.StausNodata;
+                    return;
+                }
+
+                var ebaySiteEntityList = ConstanceHelper.GetEbaySiteEntitys();
+
+                var listTitle = new List<string>();
+                list.Title.ForEach(item =>
+                {
+                    var site = ebaySiteEntityList.Where(w => w.EbaySiteID.ToString() == item).FirstOrDefault();
+                    if (site != null)
+                    {
+                        item = site.EbaySite;
+                    }
+                    else
+                    {
+                        item = I18N.Current["Total"];
+                    }
+
+                    listTitle.Add(item);
+                });
+
+                list.Title = listTitle;
+
+                list.Data.ForEach(item => { item.Name = I18N.Current[item.Name]; });
+
+                MobileGeneralTableCountListEntity = list;
+            }
+            catch (Exception exception)
+            {
+                LoggerHelper.Current.Error(exception.ToString());
+            }
+            finally
+            {
+                await Task.Delay(500);
+                IsBusy = false;
+            }
+        }
+
+        public ICommand RefreshCommand => new Command(InitializeAsync);
+    }
+}

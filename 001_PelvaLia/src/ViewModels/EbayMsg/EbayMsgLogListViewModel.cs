@@ -1,0 +1,11 @@
+using Xamarin.Essentials;
+
+namespace PelvaLia.ViewModels.EbayMsg
+{
+    class EbayMsgLogListViewModel
+    {
+        public EbayMsgLogListViewModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using PelvaLia.Controls;
+
+namespace PelvaLia.Views
+{
+    public partial class AccountPage : CustomBaseContentPage
+    {
+        public AccountPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

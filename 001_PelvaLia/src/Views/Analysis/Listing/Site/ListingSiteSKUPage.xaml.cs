@@ -1,0 +1,76 @@
+using FormsToolkit;
+using PelvaLia.Controls;
+using PelvaLia.Helpers;
+using PelvaLia.ViewModels.Analysis.Listing.Site;
+using PelvaLia.Views.GlobalFilter;
+using Rg.Plugins.Popup.Services;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PelvaLia.Views.Analysis.Listing.Site
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ListingSiteSKUPage : CustomBaseListingContentPage
+    {
+        private bool hasInitialize;
+        private ListingSiteSKUViewModel viewModel;
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (!hasInitialize)
+            {
+                InitializeComponent();
+                BindingContext = viewModel = new ListingSiteSKUViewModel();
+                viewModel.InitializeAsync();
+                toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
+
+                hasInitialize = true;
+            }
+
+            SubscribeEbayUserAndEbaySiteChange(() =>
+            {
+                viewModel.InitializeAsync();
+            });
+            SubscribeCurrencyChange();
+        }
+
+        public void SubscribeCurrencyChange()
+        {
+            MessagingService.Current.Unsubscribe<string>("CurrencyChange");
+            MessagingService.Current.Subscribe<string>("CurrencyChange", (m, currencyCode) =>
+            {
+                toolbarItemCurrency.Text = currencyCode;
+                viewModel.InitializeAsync();
+            });
+        }
+
+        public async void OnCurrencySettingClicked(object sender, EventArgs e)
+        {
+            if (PopupNavigation.Instance.PopupStack.FirstOrDefault(page => page is CurrencyFilterPage) == null)
+            {
+                await PopupNavigation.Instance.PushAsync(new CurrencyFilterPage(), false);
+            }
+        }
+
+        async void OnPullToRefreshRefreshing(object sender, EventArgs args)
+        {
+            pullToRefresh.IsRefreshing = true;
+            viewModel.InitializeAsync();
+            await Task.Delay(500);
+            pullToRefresh.IsRefreshing = false;
+        }
+
+        public async override void OnEbayUserAndSiteMultiSelectSettingClicked(object sender, EventArgs e)
+        {
+            //Only show Ebay User & Ebay Site(Multi Select) Filter
+            if (PopupNavigation.Instance.PopupStack.FirstOrDefault(page => page is EbayUserAndSiteMultiSelectFilterPage) == null)
+            {
+                await PopupNavigation.Instance.PushAsync(new EbayUserAndSiteMultiSelectFilterPage(true, false, true, false, true, true), true);
+            }
+        }
+    }
+}

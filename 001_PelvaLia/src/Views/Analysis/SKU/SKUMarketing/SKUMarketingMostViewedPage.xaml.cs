@@ -1,0 +1,40 @@
+using I18NPortable;
+using PelvaLia.Models.Events;
+using PelvaLia.ViewModels.Analysis.SKU.SKUMarketing;
+using System;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PelvaLia.Views.Analysis.SKU.SKUMarketing
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SKUMarketingMostViewedPage : Controls.CustomBaseListingContentPage
+    {
+        bool hasInitialize;
+        SKUMarketingMostViewedViewModel viewModel;
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (!hasInitialize)
+            {
+                InitializeComponent();
+                BindingContext = viewModel = new SKUMarketingMostViewedViewModel();
+                viewModel.InitializeAsync();
+                hasInitialize = true;
+            }
+
+            SubscribeEbayUserAndEbaySiteChange(() =>
+            {
+                viewModel.InitializeAsync();
+            });
+        }
+        private async void OnPullToRefreshRefreshing(object sender, EventArgs args)
+        {
+            pullToRefresh.IsRefreshing = true;
+            viewModel.RefreshCommand.Execute(null);
+            await Task.Delay(500);
+            pullToRefresh.IsRefreshing = false;
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using FormsToolkit;
+using PelvaLia.Controls;
+using PelvaLia.Helpers;
+using PelvaLia.Helpers.Common;
+using PelvaLia.ViewModels.Analysis.SalesOrder.Site;
+using PelvaLia.Views.GlobalFilter;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PelvaLia.Views.Analysis.SalesOrder.Site
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SalesOrderSitePage : CustomBaseSalesOrderContentPage
+    {
+        private bool hasInitialize = false;
+        SalesOrdeSiteViewModel viewModel;
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (!hasInitialize)
+            {
+                InitializeComponent();
+
+                BindingContext = viewModel = new SalesOrdeSiteViewModel();
+                viewModel.InitializeAsync();
+
+                toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
+                hasInitialize = true;
+            }
+
+            SubscribeEbayUserAndEbaySiteChange(() => viewModel.InitializeAsync());
+            SubscribeCurrencyChange();
+        }
+		
+        public void SubscribeCurrencyChange()
+        {
+            MessagingService.Current.Unsubscribe<string>(Constants.MessageKeys.CurrencyChange);
+            MessagingService.Current.Subscribe<string>(Constants.MessageKeys.CurrencyChange, (m, currencyCode) =>
+            {
+                toolbarItemCurrency.Text = currencyCode;
+                viewModel.InitializeAsync();
+            });
+        }
+
+        public async void OnCurrencySettingClicked(object sender, EventArgs e)
+        {
+            var alreadyOpen = PopupNavigation.Instance
+                                        .PopupStack
+                                        .FirstOrDefault(page => page is CurrencyFilterPage);
+            if (alreadyOpen == null)
+            {
+                await PopupNavigation.Instance.PushAsync(new CurrencyFilterPage(), false);
+            }
+        }
+
+        async void OnPullToRefreshRefreshing(object sender, EventArgs args)
+        {
+            pullToRefresh.IsRefreshing = true;
+            viewModel.RefreshCommand.Execute(null);
+            await Task.Delay(500);
+            pullToRefresh.IsRefreshing = false;
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using PelvaLia.Controls;
+using PelvaLia.ViewModels.Analysis.Visit;
+using System;
+using System.Threading.Tasks;
+using Syncfusion.SfPullToRefresh.XForms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PelvaLia.Views.Analysis.Visit
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class VisitPeriodTimePage : CustomBaseVisitContentPage
+    {
+        bool hasInitialize;
+        VisitPeriodTimeViewModel viewModel;
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            if (!hasInitialize)
+            {
+                InitializeComponent();
+                this.BindingContext = viewModel = new VisitPeriodTimeViewModel();
+                viewModel.InitializeAsync();
+                hasInitialize = true;
+            }
+            SubscribeEbayUserAndEbaySiteChange(() =>
+            {
+                viewModel.InitializeAsync();
+            });
+        }
+
+        async void OnPullToRefreshRefreshing(object sender, EventArgs args)
+        {
+            this.pullToRefresh.IsRefreshing = true;
+            viewModel.InitializeAsync();
+            await Task.Delay(500);
+            this.pullToRefresh.IsRefreshing = false;
+        }
+    }
+}
