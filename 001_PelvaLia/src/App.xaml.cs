@@ -82,7 +82,7 @@ namespace PelvaLia
 
 
             //检查新版APP，仅Android包升级
-            Task.Run(async () => await SystemService.CheckVersionOnStart());
+            Task.Run(() => SystemService.CheckVersionOnStart());
 
             //执行数据同步重试任务
             DataSyncService.RetryUploadDataToServer();

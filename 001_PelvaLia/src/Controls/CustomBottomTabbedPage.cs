@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using AndroidSpecific = Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace PelvaLia.Controls
 {
@@ -6,6 +7,7 @@ namespace PelvaLia.Controls
     {
         public CustomBottomTabbedPage()
         {
+            AndroidSpecific.TabbedPage.SetToolbarPlacement(On<Xamarin.Forms.PlatformConfiguration.Android>(), AndroidSpecific.ToolbarPlacement.Bottom);
         }
     }
 }

@@ -9,7 +9,6 @@ using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.Services;
 using I18NPortable;
-using CarouselView.FormsPlugin.Abstractions;
 
 namespace PelvaLia.Controls
 {

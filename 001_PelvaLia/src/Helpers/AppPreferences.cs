@@ -251,7 +251,9 @@ namespace PelvaLia.Helpers
             var userLanguage = UserLanguage;
             var agreePrivacyClause = AgreePrivacyClause;
             var currentEnvironmentKey = CurrentEnvironment;
+            var apiBaseUrl = Preferences.Get("ApiBaseUrl", "");
             Preferences.Clear();
+            Preferences.Set("ApiBaseUrl", apiBaseUrl);
             RegistrationID = registrationID;
             AgreePrivacyClause = agreePrivacyClause;
             CurrentEnvironment = currentEnvironmentKey;

@@ -3,9 +3,9 @@ using System.Text;
 
 namespace PelvaLia.Helpers
 {
-    public class EncryptHelper
+    public static class EncryptHelper
     {
-        public static string GetMD5(string source)
+        public static string GetMD5(this string source)
         {
             string result = string.Empty;
             using (MD5 md5Hash = MD5.Create())

@@ -3,6 +3,7 @@ namespace PelvaLia.Helpers
     public enum NotificationType
     {
         Message,
-        Update
+        Update,
+        NORMAL = Message
     }
 }

@@ -1,12 +1,9 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Plugin.InAppBilling;
 using PelvaLia.Interfaces;
 using PelvaLia.ViewModels;
 using PelvaLia.Views;
-using PelvaLia.Views.Bonus;
 using PelvaLia.Views.Shared;
-using PelvaLia.Languages;
 
 namespace PelvaLia.Helpers
 {

@@ -1,5 +1,4 @@
 using PelvaLia.Config;
-using PelvaLia.Helpers.Extensions;
 using PelvaLia.Models;
 using PelvaLia.Services;
 using System;

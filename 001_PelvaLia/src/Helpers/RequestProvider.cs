@@ -4,7 +4,6 @@ using Newtonsoft.Json.Serialization;
 using PelvaLia.Config;
 using PelvaLia.Models;
 using PelvaLia.Services;
-using PelvaLia.Services.Shared;
 using System;
 using System.Linq;
 using System.Net;
@@ -299,7 +298,7 @@ namespace PelvaLia.Helpers
             }
             // Only the Debug environment gets a visible generic message. Every other environment
             // returns an empty message.
-            if (AppPreferences.CurrentEnvironment == APIEnvironment.Debug)
+            if (AppPreferences.CurrentEnvironment == AppEnvironment.Development)
             {
                 result.IsSuccess = false;
                 result.Message = I18NPortable.I18N.Current["SystemIsAbnormal"];

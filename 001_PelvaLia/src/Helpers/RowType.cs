@@ -4,6 +4,9 @@ namespace PelvaLia.Helpers
     {
         TitleRow,
         DataRow,
-        BlankRow
+        BlankRow,
+        NormalRow,
+        MainRow,
+        RecordRow
     }
 }

@@ -1,5 +1,4 @@
 using PelvaLia.Constants;
-using PelvaLia.Enums;
 using PelvaLia.Interfaces;
 using PelvaLia.Models;
 using PelvaLia.Models.EbayMsg;

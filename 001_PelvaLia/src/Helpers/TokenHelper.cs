@@ -103,7 +103,7 @@ namespace PelvaLia.Helpers
                         return result;
                     }
 
-                    if (AppPreferences.CurrentEnvironment == EnvironmentEnum.Development)
+                    if (AppPreferences.CurrentEnvironment == AppEnvironment.Development)
                     {
                         ToastHelper.Current.SendToast(result.Message);
                     }

@@ -21,6 +21,10 @@ namespace PelvaLia.Helpers
         /// <summary>
         /// 访问权限不够
         /// </summary>
-        NoPermission = 3
+        NoPermission = 3,
+        China = InLand,
+        Domestic = InLand,
+        AbroadProject = Overseas,
+        NotOpen = FeatureNotEnabled
     }
 }

@@ -1,9 +1,8 @@
 namespace PelvaLia.Models
 {
     using SQLite;
-    using System;
+    using global::System;
     using PelvaLia.Helpers;
-    using System.ComponentModel.DataAnnotations;
 
     public class MobileReportBaseEntity
     {

@@ -1,4 +1,3 @@
-using FormsToolkit;
 using PelvaLia.Helpers;
 using SQLite;
 

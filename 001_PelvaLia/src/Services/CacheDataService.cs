@@ -15,6 +15,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Analysis = PelvaLia.ViewModels.Analysis;
+using Mobile = PelvaLia;
 
 namespace PelvaLia.Services
 {

@@ -2,6 +2,7 @@ using PelvaLia.Services.System;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Mobile = PelvaLia;
 
 namespace PelvaLia.Services
 {

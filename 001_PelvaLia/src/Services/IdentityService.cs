@@ -27,7 +27,7 @@ namespace PelvaLia.Services
             //推送
             if (Device.RuntimePlatform == Device.Android)
             {
-                DependencyService.Get<IJPushHelper>().DeleteAlias();
+                DependencyService.Get<IJPushHelper>().DeleteAlias(0);
             }
         }
 
@@ -133,7 +133,7 @@ namespace PelvaLia.Services
             //推送别名
             if (Device.RuntimePlatform == Device.Android)
             {
-                DependencyService.Get<IJPushHelper>().SetAlias(userInfo: userName);
+                DependencyService.Get<IJPushHelper>().SetAlias(0, userName);
             }
 
             //标记

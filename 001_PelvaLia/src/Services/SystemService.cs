@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Mobile = PelvaLia;
 
 namespace PelvaLia.Services
 {

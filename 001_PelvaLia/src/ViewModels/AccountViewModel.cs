@@ -8,11 +8,9 @@ using PelvaLia.Services;
 using PelvaLia.Services.System;
 using Plugin.InAppBilling;
 using Plugin.InAppBilling.Abstractions;
-using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using I18NPortable;
 using PelvaLia.Views.Shared;
 
 namespace PelvaLia.ViewModels

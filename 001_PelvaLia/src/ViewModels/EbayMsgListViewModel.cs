@@ -1,5 +1,3 @@
-using FormsToolkit;
-using PelvaLia.Cells;
 using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.ParamModels;

@@ -1,4 +1,3 @@
-using FormsToolkit;
 using Newtonsoft.Json;
 using PelvaLia.Helpers;
 using PelvaLia.Models;

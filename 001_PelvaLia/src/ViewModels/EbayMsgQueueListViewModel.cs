@@ -1,4 +1,3 @@
-using FormsToolkit;
 using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.ParamModels;

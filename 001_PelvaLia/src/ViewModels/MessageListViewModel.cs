@@ -1,4 +1,3 @@
-using PelvaLia.Data;
 using PelvaLia.Helpers;
 using PelvaLia.ParamModels;
 using PelvaLia.Services;

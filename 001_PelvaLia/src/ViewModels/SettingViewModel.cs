@@ -1,5 +1,4 @@
 using PelvaLia.Helpers;
-using PelvaLia.Services.User;
 using System;
 using System.Linq;
 using Rg.Plugins.Popup.Services;

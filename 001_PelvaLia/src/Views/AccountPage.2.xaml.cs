@@ -4,9 +4,5 @@ namespace PelvaLia.Views
 {
     public partial class AccountPage : CustomBaseContentPage
     {
-        public AccountPage()
-        {
-            InitializeComponent();
-        }
     }
 }

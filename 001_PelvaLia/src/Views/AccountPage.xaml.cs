@@ -10,7 +10,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Extensions;
 using System.Threading.Tasks;
-using Rg.Plugins.Popup.Pages;
 
 namespace PelvaLia.Views
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using PelvaLia.ParamModels.Analysis;
-using PelvaLia.UIModels;
 using PelvaLia.Helpers;
 using PelvaLia.Config;
 using PelvaLia.Models;

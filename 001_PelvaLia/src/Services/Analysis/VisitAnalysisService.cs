@@ -1,11 +1,9 @@
 using Newtonsoft.Json;
 using PelvaLia.Config;
-using PelvaLia.Data;
 using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.ParamModels.Analysis;
 using PelvaLia.Services;
-using Prism.Ioc;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

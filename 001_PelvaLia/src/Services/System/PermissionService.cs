@@ -1,6 +1,4 @@
-using FormsToolkit;
 using PelvaLia.Helpers;
-using PelvaLia.ParamModels.System;
 using Xamarin.Forms;
 
 namespace PelvaLia.Services.System

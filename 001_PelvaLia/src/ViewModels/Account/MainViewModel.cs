@@ -4,8 +4,6 @@ using PelvaLia.Models;
 using PelvaLia.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Prism.Navigation;
-using PelvaLia.Views.Ebay;
 using System.Timers;
 using PelvaLia.ParamModels;
 

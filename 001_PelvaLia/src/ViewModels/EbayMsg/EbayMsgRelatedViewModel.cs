@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using PelvaLia.Extensions;
 using PelvaLia.Helpers;
 using PelvaLia.Models;
 

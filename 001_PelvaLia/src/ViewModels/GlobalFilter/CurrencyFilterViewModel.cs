@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using PelvaLia.Extensions;
 using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.Models.System;

@@ -5,11 +5,9 @@ namespace PelvaLia.Views.Account
     using System;
     using System.Threading;
     using System.Threading.Tasks;
-    using FormsToolkit;
     using PelvaLia.Controls;
     using PelvaLia.Helpers;
     using PelvaLia.ViewModels.Account;
-    using PelvaLia.Views.Home;
     using Syncfusion.ListView.XForms;
     using Xamarin.Forms.Xaml;
 

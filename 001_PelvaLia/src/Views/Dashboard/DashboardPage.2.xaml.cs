@@ -2,30 +2,16 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using PelvaLia.Helpers;
-using PelvaLia.Helpers.Constants;
 using PelvaLia.Services;
-using PelvaLia.Services.Intf;
-using Prism.Navigation;
-using Prism.Ioc;
 using PelvaLia.Controls;
 using Xamarin.Forms.PlatformConfiguration;
 using PelvaLia.Models;
 using Syncfusion.XForms.ComboBox;
-using FFImageLoading.Forms;
-using Microsoft.AppCenter.Analytics;
-using Microsoft.AppCenter.Crashes;
-using PelvaLia.Extentions;
 
 namespace PelvaLia.Views.Dashboard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : CustomBaseContentPage
     {
-        public DashboardPage() : base()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateYesterdayHeaderTemplate()
         {
             return new DataTemplate(() =>

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PelvaLia.Views.Dashboard
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DashboardPage : CustomBaseContentPage
 	{
 		private static readonly Color ListingHeaderTextColor = Color.FromHex("#0099CC");

@@ -1,42 +1,21 @@
-using FormsToolkit;
 using PelvaLia.Helpers;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.Data.Extensions;
-using PelvaLia.ViewModels.Dashboard;
 using Syncfusion.XForms.TabView;
 using Syncfusion.XForms.Buttons;
 using System.ComponentModel.DataAnnotations;
-using PelvaLia.Helpers.Constant;
 using System.Text.Json;
 using PelvaLia.Controls;
-using CarouselView.FormsPlugin.Abstractions;
 using Syncfusion.SfChart.XForms;
-using PelvaLia.ViewModels.Listings;
-using XF.Material.Forms.UI.Dialogs;
-using Syncfusion.SfDataForm.XForms.Native;
-using PelvaLia.Abstracts;
-using PelvaLia.Models.Listings;
-using PelvaLia.Views.Listings;
-using Syncfusion.XForms.TabView.EventArgs;
-using Syncfusion.XForms.BadgeView;
-using PelvaLia.Views.Chats;
 
-using SelectionChangingEventArgs = Syncfusion.XForms.TabView.SelectionChangingEventArgs;
 using PelvaLia.ViewModels;
-using SelectionChangedEventArgs = Syncfusion.SfDataGrid.XForms.SelectionChangedEventArgs;
 
 namespace PelvaLia.Views.Dashboard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DashboardPage : CustomBaseContentPage
     {
-        public DashboardPage()
-        {
-            InitializeComponent();
-        }
-
         #region Templates
         DataTemplate EbaySiteCellTemplate()
         {

@@ -1,4 +1,5 @@
 using System;
+using I18NPortable;
 using PelvaLia.Controls;
 using PelvaLia.Helpers;
 using Xamarin.Forms;

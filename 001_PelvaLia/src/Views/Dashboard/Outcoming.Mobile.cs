@@ -4,7 +4,6 @@ namespace PelvaLia.Views.Dashboard
     using System.Linq;
     using System.Threading.Tasks;
 
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\Dashboard\\DashboardPage.xaml")]
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class DashboardPage : PelvaLia.Controls.CustomBaseContentPage
     {
@@ -89,13 +88,5 @@ namespace PelvaLia.Views.Dashboard {
     
     
     public partial class DashboardPage : PelvaLia.Controls.CustomBaseContentPage {
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private global::Xamarin.Forms.ToolbarItem toolbarItemCurrency;
-        
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private global::Xamarin.Forms.ToolbarItem toolbarItemEbayUser;
-        
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private global::Syncfusion.SfPullToRefresh.XForms.SfPullToRefresh pullToRefresh;
     }
 }

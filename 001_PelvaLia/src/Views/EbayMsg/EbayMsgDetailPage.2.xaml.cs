@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 
 using PelvaLia.Controls;
-using Rg.Plugins.Popup.Extensions;
 
 namespace PelvaLia.Views.EbayMsg
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using PelvaLia.Controls;
-using PelvaLia.Filters;
 using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.ViewModels;

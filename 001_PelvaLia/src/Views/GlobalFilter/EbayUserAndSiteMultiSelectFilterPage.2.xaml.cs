@@ -41,13 +41,6 @@ stackLayoutCurrency = this.FindByName<global::Xamarin.Forms.StackLayout>("stackL
 comboBoxCurrency = this.FindByName<global::Syncfusion.XForms.ComboBox.SfComboBox>("comboBoxCurrency");
 }
 
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
-        }
-
         private View LoadUnselectedItemTemplate()
         {
             var root = new StackLayout

@@ -1,11 +1,10 @@
 using PelvaLia.Controls;
 using PelvaLia.Helpers;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using Syncfusion.SfPullToRefresh.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 
 namespace PelvaLia.Views.GlobalFilter
 {

@@ -9,7 +9,7 @@ namespace PelvaLia.Views.GlobalFilter {
     
     public partial class EbayUserAndSiteMultiSelectFilterPage : Rg.Plugins.Popup.Pages.PopupPage {
 
-        private DataTemplate CreateEbaySiteItemTemplate() {
+        private DataTemplate CreateEbaySiteUnselectedItemTemplate() {
             return new DataTemplate(() => {
                 var siteLabel = new Label {
                     HorizontalOptions = LayoutOptions.CenterAndExpand,

@@ -5,18 +5,7 @@ namespace PelvaLia.Views.GlobalFilter
 {
     public partial class EbayUserAndSiteMultiSelectFilterPage : global::Rg.Plugins.Popup.Pages.PopupPage {
 
-        private object FindStaticResource(string key)
-        {
-            object value;
-            if (Resources != null && Resources.TryGetValue(key, out value))
-            {
-                return value;
-            }
-
-            return Application.Current.Resources[key];
-        }
-
-        private StackLayout LoadUnselectedItemTemplate()
+        private StackLayout LoadUnselectedListingTypeItemTemplate()
         {
             var image = new Image
             {

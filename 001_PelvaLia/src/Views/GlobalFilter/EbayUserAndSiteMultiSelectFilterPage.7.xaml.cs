@@ -1,11 +1,8 @@
 using PelvaLia.Controls;
 using PelvaLia.Helpers;
-using PelvaLia.Models.GlobalFilter;
 using PelvaLia.Services;
 using PelvaLia.ViewModels.GlobalFilter;
-using PelvaLia.Views.Base;
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using Syncfusion.ListView.XForms;
 using Syncfusion.XForms.TabView;
 using Xamarin.Forms;
@@ -15,14 +12,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PelvaLia.Views.GlobalFilter
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EbayUserAndSiteMultiSelectFilterPage : PopupPage
     {
-        public EbayUserAndSiteMultiSelectFilterPage()
-        {
-            InitializeComponent();
-        }
-
         // Template for an entry that is not selected.
         private DataTemplate CreateUnselectedItemTemplate()
         {

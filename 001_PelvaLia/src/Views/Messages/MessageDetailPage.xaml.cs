@@ -5,7 +5,6 @@ using PelvaLia.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xam.Plugin.WebView.Abstractions.Delegates;
 
 namespace PelvaLia.Views.Messages
 {

@@ -1,4 +1,3 @@
-using FormsToolkit;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -25,7 +25,7 @@ namespace PelvaLia.Views.Shared
         public void SubscribeConsentToPrivacyPolicy()
         {
             MessagingService.Current.Unsubscribe("ConsentToPrivacyPolicy");
-            MessagingService.Current.Subscribe<IMessagingService>("ConsentToPrivacyPolicy", m =>
+            MessagingService.Current.Subscribe("ConsentToPrivacyPolicy", m =>
             {
                 Application.Current.MainPage = new LoginPage();
             });

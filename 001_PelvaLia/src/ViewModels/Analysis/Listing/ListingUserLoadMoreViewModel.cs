@@ -6,7 +6,6 @@ using System.Windows.Input;
 using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.ParamModels.Analysis;
-using PelvaLia.Resources;
 using PelvaLia.Services.Analysis;
 using Xamarin.Forms;
 

@@ -7,7 +7,6 @@ using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.ParamModels.Analysis;
 using Xamarin.Forms;
-using I18NPortable;
 using Newtonsoft.Json;
 
 namespace PelvaLia.ViewModels.Analysis.Visit

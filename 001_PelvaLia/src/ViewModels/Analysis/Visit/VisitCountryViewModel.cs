@@ -1,7 +1,6 @@
 using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.Services.Analysis;
-using Prism.Navigation;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

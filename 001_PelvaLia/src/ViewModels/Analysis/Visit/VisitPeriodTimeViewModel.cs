@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Prism.Navigation;
 
 
 namespace PelvaLia.ViewModels.Analysis.Visit

@@ -1,9 +1,7 @@
-using FormsToolkit;
 using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.ParamModels.Analysis;
 using PelvaLia.Services.Analysis;
-using Prism.Navigation;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

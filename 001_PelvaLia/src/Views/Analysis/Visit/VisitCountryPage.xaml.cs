@@ -2,7 +2,6 @@ using PelvaLia.Controls;
 using PelvaLia.ViewModels.Analysis.Visit;
 using System;
 using Syncfusion.SfPullToRefresh.XForms;
-using Syncfusion.SfListView.XForms;
 using Syncfusion.SfDataGrid.XForms;
 using System.Threading.Tasks;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using PelvaLia.Controls;
-using PelvaLia.Services.Data;
 using PelvaLia.ViewModels.Analysis.Visit;
 using System;
 using System.Threading.Tasks;

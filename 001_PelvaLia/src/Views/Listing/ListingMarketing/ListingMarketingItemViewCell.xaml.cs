@@ -1,4 +1,3 @@
-using FFImageLoading.Forms;
 using Newtonsoft.Json;
 using PelvaLia.Helpers;
 using PelvaLia.Models;

@@ -6,7 +6,6 @@ using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.Services.Analysis;
 using Xamarin.Forms;
-using static PelvaLia.ViewModels.DeclareLocalResource;
 
 namespace PelvaLia.ViewModels.Analysis.Listing.Site
 {

@@ -7,7 +7,6 @@ using PelvaLia.Models;
 using PelvaLia.ParamModels.Analysis;
 using PelvaLia.Services.Analysis;
 using Xamarin.Forms;
-using static PelvaLia.ViewModels.DeclareLocalResource;
 
 namespace PelvaLia.ViewModels.Analysis.Listing.User
 {

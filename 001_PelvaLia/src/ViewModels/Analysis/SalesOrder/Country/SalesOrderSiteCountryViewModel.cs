@@ -9,7 +9,6 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using I18NPortable;
 using System.Threading.Tasks;
-using Prism.Navigation;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -8,9 +8,6 @@ using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.ParamModels.Analysis;
 using PelvaLia.Services.Analysis;
-using I18NPortable;
-using Microsoft.AppCenter.Crashes;
-using Prism.Navigation;
 using Xamarin.Forms;
 
 namespace PelvaLia.ViewModels.Analysis.SalesOrder.Site

@@ -10,8 +10,6 @@ using PelvaLia.ParamModels.Analysis;
 using PelvaLia.Services.Analysis;
 using PelvaLia.Services.System;
 using I18NPortable;
-using Microsoft.AppCenter.Crashes;
-using Prism.Navigation;
 using Xamarin.Forms;
 
 namespace PelvaLia.ViewModels.Analysis.SalesOrder.Site

@@ -4,11 +4,6 @@ using I18NPortable;
 using Naxam.Controls.Forms;
 using PelvaLia.Constants;
 using PelvaLia.ViewModels.Analysis.Delivery.Aging;
-using PelvaLia.ViewModels.Common;
-using PelvaLia.ViewModels.ListItems;
-using PelvaLia.ViewModels.Master;
-using PelvaLia.ViewModels.Sales.Customer;
-using PelvaLia.Views.Sales.Sales.Convert;
 using Xamarin.Forms;
 
 namespace PelvaLia.Views.Analysis.Delivery.Aging

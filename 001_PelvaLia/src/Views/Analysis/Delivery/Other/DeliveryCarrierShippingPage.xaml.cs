@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using FormsToolkit;
 
-using PelvaLia.Models.Analysis.Delivery;
 using PelvaLia.ViewModels.Analysis.Delivery.Other;
 using PelvaLia.Views.GlobalFilter;
 using PelvaLia.Helpers;

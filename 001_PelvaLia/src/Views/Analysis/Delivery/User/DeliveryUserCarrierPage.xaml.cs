@@ -6,7 +6,6 @@ using Syncfusion.SfDataGrid.XForms;
 using Rg.Plugins.Popup.Services;
 using System.Linq;
 using PelvaLia.Helpers;
-using Prism.Navigation;
 using PelvaLia.ViewModels.Analysis.Delivery.User;
 using FormsToolkit;
 using PelvaLia.Views.GlobalFilter;

@@ -3,10 +3,6 @@ using System;
 using I18NPortable;
 using FormsToolkit;
 using Naxam.Controls.Forms;
-using PelvaLia.CustomComponents;
-using PelvaLia.LocalArchive.Core.Constants;
-using PelvaLia.LocalArchive.Core.Models.Account;
-using PelvaLia.ViewModels.Analysis.Delivery.Carrier;
 using PelvaLia.ViewModels.Analysis.Delivery.User;
 using Xamarin.Forms;
 

@@ -77,7 +77,7 @@ namespace PelvaLia.Views.Analysis.Listing.Other
                 .FirstOrDefault(
                     page => page is EbayUserAndSiteMultiSelectFilterPage) == null)
             {
-                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new EbayUserAndSiteMultiSelectFilterPage(includeSite: true, includeUser: true, includeMarketPlace: false, includeStoreCategory: false, includeCategory: false, includeTime: true));
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new EbayUserAndSiteMultiSelectFilterPage(true, true, false, false, false, true));
             }
         }
 

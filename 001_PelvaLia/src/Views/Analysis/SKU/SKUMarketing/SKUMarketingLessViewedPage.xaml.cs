@@ -1,5 +1,3 @@
-using I18NPortable;
-using PelvaLia.Models.Events;
 using PelvaLia.ViewModels.Analysis.SKU.SKUMarketing;
 using System;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using FormsToolkit;
-using PelvaLia.Helpers.Common;
 using Xamarin.Forms;
 using Naxam.Controls.Forms;
 

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using FormsToolkit;
 using PelvaLia.Controls;
 using PelvaLia.Helpers;
-using PelvaLia.Helpers.Common;
 using PelvaLia.ViewModels.Analysis.SalesOrder.Site;
 using PelvaLia.Views.GlobalFilter;
 using Rg.Plugins.Popup.Services;

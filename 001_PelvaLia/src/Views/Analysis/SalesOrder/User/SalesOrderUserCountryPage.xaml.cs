@@ -1,5 +1,3 @@
-using I18NPortable;
-using PelvaLia.Models.Events;
 using PelvaLia.ViewModels.Analysis.SalesOrder.User;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using FormsToolkit;
 using PelvaLia.Controls;
 using PelvaLia.Views.GlobalFilter;
-using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Syncfusion.SfPullToRefresh.XForms;
 

@@ -1,0 +1,45 @@
+// Stand-in for Xam.Plugin.WebView: FormsWebView keeps its content source; the headless phone draws nothing and runs no script.
+using System;
+using System.Threading.Tasks;
+using Xam.Plugin.WebView.Abstractions.Enumerations;
+using Xamarin.Forms;
+
+namespace Xam.Plugin.WebView.Abstractions.Enumerations
+{
+    public enum WebViewContentType { Internet, LocalFile, StringData }
+}
+
+namespace Xam.Plugin.WebView.Abstractions
+{
+    public class FormsWebView : View
+    {
+        public static readonly BindableProperty ContentTypeProperty =
+            BindableProperty.Create(nameof(ContentType), typeof(WebViewContentType), typeof(FormsWebView), WebViewContentType.Internet);
+        public static readonly BindableProperty SourceProperty =
+            BindableProperty.Create(nameof(Source), typeof(string), typeof(FormsWebView), propertyChanged: (b, o, n) => ((FormsWebView)b).Load());
+
+        public WebViewContentType ContentType
+        {
+            get => (WebViewContentType)GetValue(ContentTypeProperty);
+            set => SetValue(ContentTypeProperty, value);
+        }
+
+        public string Source
+        {
+            get => (string)GetValue(SourceProperty);
+            set => SetValue(SourceProperty, value);
+        }
+
+        public event EventHandler OnContentLoaded;
+
+        // The content counts as loaded once the main thread gets to it (after the page that set Source has wired its handlers).
+        void Load()
+        {
+            if (string.IsNullOrEmpty(Source)) return;
+            Device.BeginInvokeOnMainThread(() => OnContentLoaded?.Invoke(this, EventArgs.Empty));
+        }
+
+        // No script engine: the script has nothing to run against and yields an empty result.
+        public Task<string> InjectJavascriptAsync(string js) => Task.FromResult(string.Empty);
+    }
+}
