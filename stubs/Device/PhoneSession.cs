@@ -146,6 +146,7 @@ namespace DeviceHost
                     sb.AppendLine("tabs: " + string.Join(" | ", mp.Children.Select(c => c == mp.CurrentPage ? "*" + c.Title + "*" : c.Title)));
                 var tools = pages.SelectMany(p => p.ToolbarItems).Select(t => "[" + t.Text + "]").ToList();
                 if (tools.Count > 0) sb.AppendLine("toolbar: " + string.Join(" ", tools));
+                if (pages.Any(p => p.IsBusy)) sb.AppendLine("(busy...)");
                 foreach (var line in Collect(inner, null)) sb.AppendLine(line);
             }
             else sb.AppendLine("(no page)");

@@ -16,6 +16,7 @@ var output = new object();
 void Say(string text) { lock (output) Console.WriteLine(text); }
 
 string lastScreen = null;
+var commandRunning = false;
 void Show(PhoneSession s, bool always)
 {
     var screen = s.Screen();
@@ -42,6 +43,7 @@ var watcher = new Thread(() =>
     while (true)
     {
         Thread.Sleep(400);
+        if (Volatile.Read(ref commandRunning)) { seen = null; continue; }
         var screen = session.Screen();
         if (screen == seen) Show(session, false);
         seen = screen;
@@ -58,6 +60,7 @@ while ((input = Console.ReadLine()) != null)
     var cmd = sp < 0 ? input : input.Substring(0, sp);
     var rest = sp < 0 ? "" : input.Substring(sp + 1).Trim();
     string result;
+    Volatile.Write(ref commandRunning, true);
     switch (cmd)
     {
         case "tap": result = session.Tap(rest); break;
@@ -90,6 +93,7 @@ while ((input = Console.ReadLine()) != null)
     }
     if (result != null) Say("> " + result);
     Show(session, true);
+    Volatile.Write(ref commandRunning, false);
 }
 session.Dispose();
 return 0;

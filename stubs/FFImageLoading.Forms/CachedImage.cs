@@ -1,4 +1,4 @@
-// Stand-in for FFImageLoading.Forms: CachedImage (an Image whose source loads with a placeholder shown meanwhile).
+// Stand-in for FFImageLoading.Forms: CachedImage is a Forms Image that also keeps its LoadingPlaceholder (nothing is drawn on the headless phone).
 using Xamarin.Forms;
 
 namespace FFImageLoading.Forms

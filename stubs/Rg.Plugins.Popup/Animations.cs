@@ -19,32 +19,20 @@ namespace Rg.Plugins.Popup.Animations
         Task Disappearing(View content, PopupPage page);
     }
 
-    public abstract class BaseAnimation : IPopupAnimation
-    {
-        public uint DurationIn { get; set; } = 200;
-        public uint DurationOut { get; set; } = 200;
-        public Easing EasingIn { get; set; } = Easing.Linear;
-        public Easing EasingOut { get; set; } = Easing.Linear;
-        public abstract void Preparing(View content, PopupPage page);
-        public abstract void Disposing(View content, PopupPage page);
-        public abstract Task Appearing(View content, PopupPage page);
-        public abstract Task Disappearing(View content, PopupPage page);
-    }
-
     // Moves the content in from PositionIn and out to PositionOut; with no screen the content lands at its end position at once.
-    public class MoveAnimation : BaseAnimation
+    public class MoveAnimation : IPopupAnimation
     {
         public MoveAnimationOptions PositionIn { get; set; } = MoveAnimationOptions.Bottom;
         public MoveAnimationOptions PositionOut { get; set; } = MoveAnimationOptions.Bottom;
 
-        public override void Preparing(View content, PopupPage page) { if (content != null) Offset(content, page, PositionIn); }
-        public override void Disposing(View content, PopupPage page) { if (content != null) content.TranslationX = content.TranslationY = 0; }
-        public override Task Appearing(View content, PopupPage page)
+        public virtual void Preparing(View content, PopupPage page) { if (content != null) Offset(content, page, PositionIn); }
+        public virtual void Disposing(View content, PopupPage page) { if (content != null) content.TranslationX = content.TranslationY = 0; }
+        public virtual Task Appearing(View content, PopupPage page)
         {
             if (content != null) content.TranslationX = content.TranslationY = 0;
             return Task.CompletedTask;
         }
-        public override Task Disappearing(View content, PopupPage page)
+        public virtual Task Disappearing(View content, PopupPage page)
         {
             if (content != null) Offset(content, page, PositionOut);
             return Task.CompletedTask;

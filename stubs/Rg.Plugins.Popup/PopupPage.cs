@@ -1,5 +1,4 @@
 // Stand-in for Rg.Plugins.Popup: PopupPage, a ContentPage shown as a modal overlay by PopupNavigation.
-using System;
 using System.Linq;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Services;
@@ -26,14 +25,11 @@ namespace Rg.Plugins.Popup.Pages
             set => SetValue(AnimationProperty, value);
         }
 
-        public event EventHandler BackgroundClicked;
-
         protected virtual bool OnBackgroundClicked() => CloseWhenBackgroundIsClicked;
 
         // A tap on the dimmed background outside the popup's content.
         public async void SendBackgroundClick()
         {
-            BackgroundClicked?.Invoke(this, EventArgs.Empty);
             if (OnBackgroundClicked() && PopupNavigation.Instance.PopupStack.Contains(this))
                 await PopupNavigation.Instance.RemovePageAsync(this);
         }

@@ -80,7 +80,7 @@ namespace Syncfusion.XForms.Buttons
             propertyChanged: (b, o, n) => ((SfSwitch)b).OnIsOnChanged((bool?)n));
         public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(SfSwitch), false);
         public static readonly BindableProperty VisualTypeProperty = BindableProperty.Create(nameof(VisualType), typeof(VisualType), typeof(SfSwitch), VisualType.Default);
-        public bool? IsOn { get => (bool?)GetValue(IsOnProperty); set => SetValue(IsOnProperty, value); }
+        public bool? IsOn { get => (bool?)GetValue(IsOnProperty); set { if (inChanging) setDuringChanging = true; SetValue(IsOnProperty, value); } }
         public bool IsBusy { get => (bool)GetValue(IsBusyProperty); set => SetValue(IsBusyProperty, value); }
         public VisualType VisualType { get => (VisualType)GetValue(VisualTypeProperty); set => SetValue(VisualTypeProperty, value); }
 

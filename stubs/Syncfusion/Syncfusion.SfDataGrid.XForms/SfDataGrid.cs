@@ -59,9 +59,12 @@ namespace Syncfusion.SfDataGrid.XForms
         public Style CellStyle { get => (Style)GetValue(CellStyleProperty); set => SetValue(CellStyleProperty, value); }
         public DataTemplate HeaderTemplate { get => (DataTemplate)GetValue(HeaderTemplateProperty); set => SetValue(HeaderTemplateProperty, value); }
 
-        internal virtual View CreateCellContent(DataGridStyle style) =>
-            new Label { FontSize = CellTextSize, HorizontalTextAlignment = TextAlignment, TextColor = style.GetRecordForegroundColor() }
-                .Also(l => { if (!string.IsNullOrEmpty(MappingName)) l.SetBinding(Label.TextProperty, MappingName); });
+        internal virtual View CreateCellContent(DataGridStyle style)
+        {
+            var label = new Label { FontSize = CellTextSize, HorizontalTextAlignment = TextAlignment, TextColor = style.GetRecordForegroundColor() };
+            if (!string.IsNullOrEmpty(MappingName)) label.SetBinding(Label.TextProperty, MappingName);
+            return label;
+        }
     }
 
     public class GridTextColumn : GridColumn { }
@@ -76,11 +79,6 @@ namespace Syncfusion.SfDataGrid.XForms
 
     public class Columns : ObservableCollection<GridColumn> { }
 
-    static class ViewExtensions
-    {
-        public static T Also<T>(this T value, Action<T> action) { action(value); return value; }
-    }
-
     /// <summary>
     /// Draws a header row (HeaderTemplate or a Label with HeaderText/MappingName) and one row of GridCells per item,
     /// colours from GridStyle, columns from Columns or generated from the item's public properties.
@@ -93,7 +91,7 @@ namespace Syncfusion.SfDataGrid.XForms
         public static readonly BindableProperty ItemsSourceProperty = P<object>(nameof(ItemsSource));
         public static readonly BindableProperty AutoGenerateColumnsProperty = P(nameof(AutoGenerateColumns), true);
         public static readonly BindableProperty AllowLoadMoreProperty = P(nameof(AllowLoadMore), false);
-        public static readonly BindableProperty IsBusyProperty = P(nameof(IsBusy), false, BindingMode.TwoWay);
+        public static readonly BindableProperty IsBusyProperty = P(nameof(IsBusy), false);
         public static readonly BindableProperty AllowPullToRefreshProperty = P(nameof(AllowPullToRefresh), false);
         public static readonly BindableProperty VerticalOverScrollModeProperty = P(nameof(VerticalOverScrollMode), VerticalOverScrollMode.Bounce);
         public static readonly BindableProperty GridStyleProperty = P<DataGridStyle>(nameof(GridStyle));

@@ -57,7 +57,7 @@ namespace Syncfusion.ListView.XForms
         public static readonly BindableProperty LoadMoreOptionProperty = P(nameof(LoadMoreOption), LoadMoreOption.None);
         public static readonly BindableProperty LoadMoreCommandProperty = P<ICommand>(nameof(LoadMoreCommand));
         public static readonly BindableProperty LoadMoreCommandParameterProperty = P<object>(nameof(LoadMoreCommandParameter));
-        public static readonly BindableProperty IsBusyProperty = P(nameof(IsBusy), false, BindingMode.TwoWay);
+        public static readonly BindableProperty IsBusyProperty = P(nameof(IsBusy), false);
         public static readonly BindableProperty SelectedItemProperty = P<object>(nameof(SelectedItem), null, BindingMode.TwoWay);
 
         public IEnumerable ItemsSource { get => (IEnumerable)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
@@ -90,7 +90,7 @@ namespace Syncfusion.ListView.XForms
         public event EventHandler<SwipeEndedEventArgs> SwipeEnded;
 
         readonly StackLayout root = new StackLayout { Spacing = 0 };
-        readonly ContentView header = new ContentView(), footer = new ContentView(), loadMore = new ContentView();
+        readonly ContentView header = new ContentView { IsVisible = false }, footer = new ContentView { IsVisible = false }, loadMore = new ContentView();
         readonly StackLayout items = new StackLayout { Spacing = 0 };
         readonly Dictionary<Element, object> itemOf = new Dictionary<Element, object>();
         object swipedItem;
