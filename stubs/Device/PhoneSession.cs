@@ -40,6 +40,7 @@ namespace DeviceHost
         public static PhoneSession Launch(string server, string dataDir, System.Type activityType = null)
         {
             HttpTracker.Start();
+            ForgetLastApp();
             var phone = Phone.Reset(dataDir ?? Path.Combine(Directory.GetCurrentDirectory(), "device-data"));
             if (server != null) Xamarin.Essentials.Preferences.Set("ApiBaseUrl", server);
             activityType ??= System.Type.GetType(MainActivityType, true);
@@ -50,6 +51,16 @@ namespace DeviceHost
         }
 
         public void Dispose() => Phone.Main.Stop();
+
+        /// <summary>A new phone is a new process: drop what the last app left in Forms' and the popup stand-in's statics.</summary>
+        static void ForgetLastApp()
+        {
+            var clear = typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static);
+            clear?.Invoke(null, null);
+            var popups = PopupNavigation.Instance;
+            foreach (var f in popups.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
+                if (f.GetValue(popups) is IList list && !list.IsReadOnly) lock (list) list.Clear();
+        }
 
         // ---------------------------------------------------------------- waiting
 
@@ -288,7 +299,8 @@ namespace DeviceHost
             foreach (var r in Roots()) all.AddRange(WalkWithItems(r));
             var exact = all.Where(h => string.Equals(key(h.Element)?.Trim(), text, StringComparison.OrdinalIgnoreCase)).ToList();
             if (exact.Count > 0) return exact;
-            return all.Where(h => key(h.Element)?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
+            return all.Where(h => key(h.Element)?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
+                .OrderBy(h => h.Element is Button ? 0 : 1).ToList();
         }
 
         /// <summary>Walks the tree; Host is set on every element inside a list item to that item's list, and Element's item root is found by walking up.</summary>
@@ -338,7 +350,7 @@ namespace DeviceHost
                 if (tool != null) { ((IMenuItemController)tool).Activate(); return "toolbar " + tool.Text; }
             }
             itemOf.Clear();
-            var hits = Find(text, e => TextOf(e) ?? e.AutomationId);
+            var hits = Find(text, e => TextOf(e) ?? e.AutomationId ?? (e is Image im && Tappable(im) ? Source(im.Source) : null));
             if (hits.Count < n) return $"nothing shows \"{text}\"" + (TopPopup() != null ? " in the popup" : "");
             var hit = hits[n - 1];
             for (Element e = hit.Element; e != null && !(e is Page); e = e.Parent)
@@ -347,16 +359,25 @@ namespace DeviceHost
                 if (done != null) return done;
                 if (itemOf.TryGetValue(e, out var list)) return TapItem(list, e);
             }
-            // A label beside a switch or check box names it.
-            if (hit.Element is Label && hit.Element.Parent != null)
+            // A label names the switch or check box that follows it nearby.
+            if (hit.Element is Label)
             {
-                var siblings = Children(hit.Element.Parent).ToList();
-                foreach (var sib in siblings.Skip(siblings.IndexOf(hit.Element) + 1))
-                    if ((sib is Switch || sib is CheckBox || sib.GetType().GetProperty("IsOn") != null || sib.GetType().GetProperty("IsChecked") != null) && Activate(sib) is string toggled)
-                        return toggled;
+                Element branch = hit.Element;
+                for (int up = 0; up < 3 && branch.Parent != null && !(branch.Parent is Page); up++, branch = branch.Parent)
+                {
+                    var after = false;
+                    foreach (var h in WalkWithItems(branch.Parent))
+                    {
+                        if (h.Element == branch) { after = true; continue; }
+                        if (after && IsToggle(h.Element) && !IsInside(h.Element, branch) && Activate(h.Element) is string toggled) return toggled;
+                    }
+                }
             }
-            return $"\"{text}\" is not tappable";
+            return $"\"{TextOf(hit.Element) ?? text}\" is not tappable";
         }
+
+        static bool IsToggle(Element e) => e is Switch || e is CheckBox || e.GetType().GetProperty("IsOn") != null || e.GetType().GetProperty("IsChecked") != null;
+        static bool IsInside(Element e, Element ancestor) { for (; e != null; e = e.Parent) if (e == ancestor) return true; return false; }
 
         static string Activate(Element e)
         {
@@ -529,13 +550,14 @@ namespace DeviceHost
                 case "gps": Phone.GpsOn = on; break;
                 case "location": Phone.LocationPermitted = on; break;
                 case "notifications": Phone.NotificationsEnabled = on; break;
+                case "version": Phone.VersionName = value; break;
                 case "fingerprint":
                     if (!Enum.TryParse(value, true, out Plugin.Fingerprint.Abstractions.FingerprintAvailability a)) return "fingerprint: " + string.Join("|", Enum.GetNames(typeof(Plugin.Fingerprint.Abstractions.FingerprintAvailability)));
                     Phone.FingerprintAvailability = a; break;
                 case "scan":
                     if (!Enum.TryParse(value, true, out Plugin.Fingerprint.Abstractions.FingerprintAuthenticationResultStatus s)) return "scan: " + string.Join("|", Enum.GetNames(typeof(Plugin.Fingerprint.Abstractions.FingerprintAuthenticationResultStatus)));
                     Phone.NextFingerprintScan = s; break;
-                default: return "set network|wifi|gps|location|notifications on|off, set fingerprint AVAILABILITY, set scan STATUS";
+                default: return "set network|wifi|gps|location|notifications on|off, set version X.Y.Z, set fingerprint AVAILABILITY, set scan STATUS";
             }
             return $"{what} = {value}";
         }

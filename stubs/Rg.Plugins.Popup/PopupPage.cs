@@ -27,6 +27,9 @@ namespace Rg.Plugins.Popup.Pages
 
         protected virtual bool OnBackgroundClicked() => CloseWhenBackgroundIsClicked;
 
+        // Back closes the popup unless a page keeps it (Forms' default would try a modal pop instead).
+        protected override bool OnBackButtonPressed() => false;
+
         // A tap on the dimmed background outside the popup's content.
         public async void SendBackgroundClick()
         {

@@ -15,7 +15,7 @@ namespace PelvaLia.Controls
 		}
 
 		public static readonly BindableProperty LoadStatusProperty = BindableProperty.Create(propertyName: nameof(LoadStatus),
-		  returnType: typeof(int), declaringType: typeof(CustomLoadStatusView), defaultValue: null, defaultBindingMode: BindingMode.TwoWay, propertyChanged: OnLoadStatusPropertyChanged);
+		  returnType: typeof(LoadMoreStatus), declaringType: typeof(CustomLoadStatusView), defaultValue: null, defaultBindingMode: BindingMode.TwoWay, propertyChanged: OnLoadStatusPropertyChanged);
 
 		/// <summary>
 		/// 加载状态

@@ -363,9 +363,9 @@ namespace PelvaLia.Helpers
                 case HttpStatusCode.RequestTimeout:
                     return new ResultData<TResult> { IsSuccess = false, Message = responseContent, LoadStatus = LoadMoreStatus.StausError };
                 case HttpStatusCode.Unauthorized:
-                    // Fetches a token for the next call. This request is not retried and still
-                    // reports failure.
-                    await TokenHelper.AcquireTokenAsync();
+                    // Refreshes the token for the next call; when the refresh is refused the user is
+                    // logged out. This request is not retried and still reports failure.
+                    if (await TokenHelper.AcquireTokenAsync(true) == null) FormsToolkit.MessagingService.Current.SendMessage(MessageKeys.LogoutKey);
                     return new ResultData<TResult> { IsSuccess = false, Message = "" };
                 default:
 

@@ -16,7 +16,7 @@ namespace PelvaLia.Helpers
         /// 从Token缓存中获取Token
         /// </summary>
         /// <returns></returns>
-        public static async Task<Token> AcquireTokenAsync()
+        public static async Task<Token> AcquireTokenAsync(bool refresh = false)
         {
             Token token;
             try
@@ -29,7 +29,7 @@ namespace PelvaLia.Helpers
                 }
 
                 //有Token，直接返回
-                if (token.AccessToken != null)
+                if (token.AccessToken != null && !refresh)
                 {
                     return token;
                 }

@@ -19,14 +19,6 @@ namespace Android.App
         public ConfigChanges ConfigurationChanges { get; set; }
     }
 
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public partial class IntentFilterAttribute : Attribute
-    {
-        public IntentFilterAttribute(string[] actions) { Actions = actions; }
-        public string[] Actions { get; }
-        public string[] Categories { get; set; }
-    }
-
     public partial class Activity : Context
     {
         public Intent Intent { get; set; }
@@ -84,6 +76,5 @@ namespace Android.App
     public partial class NotificationManager : Java.Lang.Object
     {
         public void CreateNotificationChannel(NotificationChannel channel) => Phone.Current.AddChannel(channel);
-        public IList<NotificationChannel> NotificationChannels => Phone.Current.Channels;
     }
 }

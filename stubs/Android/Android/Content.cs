@@ -12,7 +12,6 @@ namespace Android.Content
     {
         public const string NotificationService = "notification";
         public const string LocationService = "location";
-        public const string ClipboardService = "clipboard";
 
         public virtual Context ApplicationContext => Phone.Current.AppContext;
         public virtual string PackageName => Phone.Current.PackageName;
@@ -28,8 +27,6 @@ namespace Android.Content
         public virtual Java.Lang.Object GetSystemService(string name) => Phone.Current.GetSystemService(name);
         public virtual void StartActivity(Intent intent) => Phone.Current.StartActivity(this, intent);
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { Phone.Current.RegisterReceiver(receiver, filter); return null; }
-        public virtual void UnregisterReceiver(BroadcastReceiver receiver) => Phone.Current.UnregisterReceiver(receiver);
-        public virtual void SendBroadcast(Intent intent) => Phone.Current.Broadcast(intent);
     }
 
     [Flags]
@@ -60,15 +57,10 @@ namespace Android.Content
         public Bundle Extras => extras == null || extras.IsEmpty ? null : extras;
 
         public string GetStringExtra(string name) => extras?.GetString(name);
-        public bool HasExtra(string name) => extras?.ContainsKey(name) == true;
         public Intent PutExtra(string name, string value) { (extras ??= new Bundle()).PutString(name, value); return this; }
-        public Intent PutExtras(Bundle bundle) { foreach (var k in bundle.KeySet()) PutExtra(k, bundle.GetString(k)); return this; }
-        public Intent SetAction(string action) { Action = action; return this; }
         public Intent SetPackage(string packageName) { Package = packageName; return this; }
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
-        public Intent SetClass(Context packageContext, Type type) { ComponentType = type; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
 
         public override string ToString()
         {
@@ -88,7 +80,6 @@ namespace Android.Content
     {
         readonly List<string> actions = new List<string>();
         public IntentFilter() { }
-        public IntentFilter(string action) { AddAction(action); }
         public void AddAction(string action) => actions.Add(action);
         public bool HasAction(string action) => actions.Contains(action);
     }
@@ -96,15 +87,6 @@ namespace Android.Content
     public abstract partial class BroadcastReceiver : Java.Lang.Object
     {
         public abstract void OnReceive(Context context, Intent intent);
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public partial class BroadcastReceiverAttribute : Attribute
-    {
-        public bool Enabled { get; set; }
-        public bool Exported { get; set; }
-        public string Name { get; set; }
-        public string Label { get; set; }
     }
 
     public partial class ActivityNotFoundException : Java.Lang.Exception
@@ -127,7 +109,6 @@ namespace Android.Content.PM
         public string PackageName { get; set; }
         public string VersionName { get; set; }
         public int VersionCode { get; set; }
-        public long LongVersionCode { get; set; }
     }
 
     public partial class PackageManager : Java.Lang.Object
@@ -145,7 +126,7 @@ namespace Android.Content.PM
         {
             var phone = Phone.Current;
             bool own = name == phone.PackageName;
-            return new PackageInfo { PackageName = name, VersionName = own ? phone.VersionName : "1.0", VersionCode = own ? phone.VersionCode : 1, LongVersionCode = own ? phone.VersionCode : 1 };
+            return new PackageInfo { PackageName = name, VersionName = own ? phone.VersionName : "1.0", VersionCode = own ? phone.VersionCode : 1 };
         }
 
         public partial class NameNotFoundException : Java.Lang.Exception

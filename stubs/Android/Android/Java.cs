@@ -21,14 +21,8 @@ namespace Java.IO
     public partial class File : Java.Lang.Object
     {
         public File(string path) { Path = System.IO.Path.GetFullPath(path); }
-        public File(File parent, string child) : this(System.IO.Path.Combine(parent.Path, child)) { }
-        public File(string parent, string child) : this(System.IO.Path.Combine(parent, child)) { }
         public string Path { get; }
         public string AbsolutePath => Path;
-        public string Name => System.IO.Path.GetFileName(Path);
-        public bool Exists() => System.IO.File.Exists(Path) || System.IO.Directory.Exists(Path);
-        public bool Mkdirs() { System.IO.Directory.CreateDirectory(Path); return true; }
-        public bool Delete() { if (!System.IO.File.Exists(Path)) return false; System.IO.File.Delete(Path); return true; }
         public override string ToString() => Path;
     }
 }
@@ -59,10 +53,4 @@ namespace Android.Runtime
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue | AttributeTargets.Property)]
     public partial class GeneratedEnumAttribute : Attribute { }
-
-    [AttributeUsage(AttributeTargets.All)]
-    public partial class PreserveAttribute : Attribute
-    {
-        public bool AllMembers { get; set; }
-    }
 }

@@ -14,8 +14,6 @@ namespace Android.OS
         public object Get(string key) => key != null && values.TryGetValue(key, out var v) ? v : null;
         public string GetString(string key) => Get(key)?.ToString();
         public void PutString(string key, string value) => values[key] = value;
-        public bool ContainsKey(string key) => values.ContainsKey(key);
-        public ICollection<string> KeySet() => values.Keys.ToList();
         public bool IsEmpty => values.Count == 0;
         public override string ToString() => "Bundle[{" + string.Join(", ", values.Select(kv => kv.Key + "=" + kv.Value)) + "}]";
     }
@@ -34,7 +32,6 @@ namespace Android.OS
     {
         public static void Prepare() { }
         public static void Loop() { }
-        public static Looper MainLooper { get; } = new Looper();
     }
 
     public static partial class Process
@@ -56,9 +53,6 @@ namespace Android.Net
         readonly string text;
         Uri(string s) { text = s; }
         public static Uri Parse(string uriString) => new Uri(uriString);
-        public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
-        public string Scheme { get { var i = text.IndexOf(':'); return i > 0 ? text.Substring(0, i) : null; } }
-        public string Path => System.Uri.TryCreate(text, System.UriKind.Absolute, out var u) ? u.AbsolutePath : text;
         public override string ToString() => text;
     }
 }
@@ -80,7 +74,6 @@ namespace Android.Views
     {
         public WindowManagerFlags Flags { get; private set; }
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
-        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
     }
 }
 

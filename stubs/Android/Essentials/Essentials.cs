@@ -35,47 +35,38 @@ namespace Xamarin.Essentials
     public static partial class AppInfo
     {
         public static string PackageName => Phone.Current.PackageName;
-        public static string VersionString => Phone.Current.VersionName;
-        public static string BuildString => Phone.Current.VersionCode.ToString();
     }
 
     public static partial class VersionTracking
     {
         public static string CurrentVersion => Phone.Current.VersionName;
-        public static string CurrentBuild => Phone.Current.VersionCode.ToString();
     }
-
-    public enum DisplayOrientation { Unknown = 0, Portrait = 1, Landscape = 2 }
 
     public readonly partial struct DisplayInfo
     {
-        public DisplayInfo(double width, double height, double density, DisplayOrientation orientation)
-        { Width = width; Height = height; Density = density; Orientation = orientation; }
+        public DisplayInfo(double width, double height, double density) { Width = width; Height = height; Density = density; }
         public double Width { get; }
         public double Height { get; }
         public double Density { get; }
-        public DisplayOrientation Orientation { get; }
     }
 
     public static partial class DeviceDisplay
     {
-        public static DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 2340, 3, DisplayOrientation.Portrait);
+        public static DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 2340, 3);
     }
 
     public static partial class Clipboard
     {
         public static bool HasText => !string.IsNullOrEmpty(Phone.Current.Clipboard);
         public static Task SetTextAsync(string text) { Phone.Current.Clipboard = text; return Task.CompletedTask; }
-        public static Task<string> GetTextAsync() => Task.FromResult(Phone.Current.Clipboard);
     }
 
     public partial class Location
     {
         public Location() { }
-        public Location(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; Timestamp = DateTimeOffset.UtcNow; }
+        public Location(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
-        public DateTimeOffset Timestamp { get; set; }
     }
 
     public partial class Placemark
@@ -85,7 +76,6 @@ namespace Xamarin.Essentials
         public string CountryName { get; set; }
         public string FeatureName { get; set; }
         public string AdminArea { get; set; }
-        public string Locality { get; set; }
     }
 
     public enum GeolocationAccuracy { Default = 0, Lowest = 1, Low = 2, Medium = 3, High = 4, Best = 5 }
@@ -95,7 +85,6 @@ namespace Xamarin.Essentials
         public GeolocationRequest() { }
         public GeolocationRequest(GeolocationAccuracy accuracy) { DesiredAccuracy = accuracy; }
         public GeolocationAccuracy DesiredAccuracy { get; set; }
-        public TimeSpan Timeout { get; set; }
     }
 
     public partial class FeatureNotEnabledException : InvalidOperationException
@@ -128,7 +117,7 @@ namespace Xamarin.Essentials
         {
             double Dist(Placemark p) => Math.Abs(p.Location.Latitude - latitude) + Math.Abs(p.Location.Longitude - longitude);
             var hits = Phone.Current.Geocoder.Where(p => p.Location != null && Dist(p) <= 1).OrderBy(Dist)
-                .Select(p => new Placemark { Location = p.Location, CountryCode = p.CountryCode, CountryName = p.CountryName, FeatureName = p.FeatureName, AdminArea = p.AdminArea, Locality = p.Locality })
+                .Select(p => new Placemark { Location = p.Location, CountryCode = p.CountryCode, CountryName = p.CountryName, FeatureName = p.FeatureName, AdminArea = p.AdminArea })
                 .ToList();
             return Task.FromResult<IEnumerable<Placemark>>(hits);
         }

@@ -92,7 +92,7 @@ namespace Syncfusion.XForms.Buttons
 
         public SfSwitch()
         {
-            toggle.Toggled += (s, e) => { if (!syncing) Toggle(e.Value); };
+            toggle.Toggled += (s, e) => { if (!syncing && e.Value != (IsOn == true)) Toggle(e.Value); };
             Content = toggle;
         }
 

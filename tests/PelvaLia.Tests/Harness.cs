@@ -1,0 +1,142 @@
+// Test harness: runs the server stand-in on a free loopback port and the phone (the Device program) as a user runs them.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PelvaLia.Tests
+{
+    static class Paths
+    {
+        public static readonly string Root = FindRoot();
+        static string FindRoot()
+        {
+            var d = new DirectoryInfo(AppContext.BaseDirectory);
+            while (d != null && !File.Exists(Path.Combine(d.FullName, "PelvaLia.slnx"))) d = d.Parent;
+            return d?.FullName ?? throw new InvalidOperationException("repo root not found");
+        }
+        // tests/PelvaLia.Tests/bin/<Configuration>/net10.0/
+        static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).Parent.Name;
+        public static string Built(string project, string assembly) => Path.Combine(Root, "stubs", project, "bin", Configuration, "net10.0", assembly + ".dll");
+        public static string NewTemp() { var p = Path.Combine(Path.GetTempPath(), "pelvalia-" + Guid.NewGuid().ToString("N")); Directory.CreateDirectory(p); return p; }
+    }
+
+    /// <summary>A running program whose output lines are kept.</summary>
+    public abstract class Program : IDisposable
+    {
+        protected readonly Process Proc;
+        protected readonly List<string> Lines = new List<string>();
+
+        protected Program(string dll, string args, IDictionary<string, string> env = null)
+        {
+            var psi = new ProcessStartInfo("dotnet", $"\"{dll}\" {args}")
+            { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+            foreach (var kv in env ?? new Dictionary<string, string>()) psi.Environment[kv.Key] = kv.Value;
+            psi.StandardOutputEncoding = System.Text.Encoding.UTF8;
+            Proc = Process.Start(psi);
+            Proc.OutputDataReceived += (s, e) => { if (e.Data != null) lock (Lines) Lines.Add(e.Data); };
+            Proc.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (Lines) Lines.Add("stderr: " + e.Data); };
+            Proc.BeginOutputReadLine();
+            Proc.BeginErrorReadLine();
+        }
+
+        public string Output { get { lock (Lines) return string.Join("\n", Lines); } }
+
+        protected bool WaitForLine(Func<string, bool> match, int from, int timeoutMs)
+        {
+            var sw = Stopwatch.StartNew();
+            while (sw.ElapsedMilliseconds < timeoutMs)
+            {
+                lock (Lines) if (Lines.Skip(from).Any(match)) return true;
+                if (Proc.HasExited) return false;
+                Thread.Sleep(50);
+            }
+            return false;
+        }
+
+        public void Dispose()
+        {
+            try { if (!Proc.HasExited) { Proc.Kill(true); Proc.WaitForExit(5000); } } catch (InvalidOperationException) { }
+        }
+    }
+
+    /// <summary>The backend stand-in: `Server --urls http://127.0.0.1:PORT [--data FILE]`.</summary>
+    public sealed class ServerProcess : Program
+    {
+        public string Url { get; }
+        public ServerProcess(string dataFile = null) : this(FreePort(), dataFile) { }
+        ServerProcess(int port, string dataFile)
+            : base(Paths.Built("Server", "Server"), $"--urls http://127.0.0.1:{port}" + (dataFile == null ? "" : $" --data \"{dataFile}\""))
+        {
+            Url = $"http://127.0.0.1:{port}";
+            Assert.True(WaitForLine(l => l.Contains("Data:"), 0, 30000), "server did not start:\n" + Output);
+            for (var i = 0; i < 100; i++)
+            {
+                try { using var c = new TcpClient(); c.Connect(IPAddress.Loopback, port); return; } catch (SocketException) { Thread.Sleep(100); }
+            }
+        }
+        static int FreePort() { var l = new TcpListener(IPAddress.Loopback, 0); l.Start(); var p = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return p; }
+    }
+
+    /// <summary>The phone: the Device program, driven through its commands.</summary>
+    public sealed class PhoneProcess : Program
+    {
+        public string DataDir { get; }
+        public PhoneProcess(string server, string dataDir = null, IDictionary<string, string> env = null)
+            : base(Paths.Built("Device", "Device"), $"--server {server} --data \"{dataDir ??= Paths.NewTemp()}\"", env)
+        {
+            DataDir = dataDir;
+            Do("screen");
+        }
+
+        /// <summary>Sends a command, waits until the phone is idle and returns what it printed since, the settled screen last.</summary>
+        public string Do(string command, int timeoutMs = 40000)
+        {
+            int from;
+            lock (Lines) from = Lines.Count;
+            Proc.StandardInput.WriteLine(command);
+            Proc.StandardInput.WriteLine("wait");
+            Proc.StandardInput.Flush();
+            var idle = -1;
+            WaitForLine(l => l == "> idle", from, timeoutMs);
+            var sw = Stopwatch.StartNew();
+            while (sw.ElapsedMilliseconds < 5000)
+            {
+                lock (Lines)
+                {
+                    idle = Lines.FindIndex(from, l => l == "> idle");
+                    if (idle < 0 || Lines.FindIndex(idle + 1, l => l.Length == 0) > 0) break;
+                }
+                Thread.Sleep(20);
+            }
+            lock (Lines) return string.Join("\n", Lines.Skip(from));
+        }
+
+        /// <summary>The screen as it is now.</summary>
+        public string Screen()
+        {
+            var text = Do("screen");
+            var i = text.LastIndexOf("> idle", StringComparison.Ordinal);
+            return i < 0 ? text : text.Substring(i + 6);
+        }
+
+        /// <summary>Repeats `screen` until it shows <paramref name="text"/>.</summary>
+        public string WaitFor(string text, int timeoutMs = 30000)
+        {
+            var sw = Stopwatch.StartNew();
+            string s;
+            do { s = Screen(); if (s.Contains(text)) return s; Thread.Sleep(200); } while (sw.ElapsedMilliseconds < timeoutMs);
+            return s;
+        }
+
+        public void Quit() { Proc.StandardInput.WriteLine("quit"); Proc.WaitForExit(10000); }
+        public bool Exited => Proc.HasExited;
+    }
+}
