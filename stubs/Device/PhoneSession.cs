@@ -36,8 +36,8 @@ namespace DeviceHost
             phone.Event += (kind, text) => { lock (Log) Log.Add(kind + ": " + text); Event?.Invoke(kind, text); };
         }
 
-        /// <summary>Switches on a fresh phone over <paramref name="dataDir"/>, stores the server URL and starts the app's MainActivity.</summary>
-        public static PhoneSession Launch(string server, string dataDir, System.Type activityType = null)
+        /// <summary>Switches on a fresh phone over <paramref name="dataDir"/>, stores the server URL and starts the app's MainActivity; <paramref name="onEvent"/> hears the phone's events from the start.</summary>
+        public static PhoneSession Launch(string server, string dataDir, System.Type activityType = null, Action<string, string> onEvent = null)
         {
             HttpTracker.Start();
             ForgetLastApp();
@@ -45,6 +45,7 @@ namespace DeviceHost
             if (server != null) Xamarin.Essentials.Preferences.Set("ApiBaseUrl", server);
             activityType ??= System.Type.GetType(MainActivityType, true);
             var session = new PhoneSession(phone, activityType);
+            if (onEvent != null) session.Event += onEvent;
             phone.Launch(activityType);
             session.WaitIdle();
             return session;
@@ -169,7 +170,8 @@ namespace DeviceHost
                 foreach (var line in Collect(top, null)) sb.AppendLine(line);
             }
             foreach (var d in Phone.PendingDialogs()) sb.AppendLine("-- " + d);
-            return sb.ToString().TrimEnd();
+            // No blank lines inside a screen: a blank line ends it.
+            return string.Join("\n", sb.ToString().Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.Trim().Length > 0));
         }
 
         static IReadOnlyList<Element> Children(Element e) => ((IElementController)e).LogicalChildren;
@@ -253,7 +255,7 @@ namespace DeviceHost
                     var parts = Collect(c, null).Where(s => s.Length > 0).ToList();
                     if (parts.Count > 0) lines.Add("- " + string.Join(" | ", parts.Select(p => p.TrimStart('-', ' '))));
                 }
-                else lines.AddRange(Collect(c, childHost == e ? e : host));
+                else lines.AddRange(Collect(c, childHost));
             }
             if (IsRow(e) && lines.Count > 1 && lines.Count <= 8 && lines.All(l => !l.StartsWith("- ")))
                 return new List<string> { string.Join("  ", lines) };
@@ -261,8 +263,6 @@ namespace DeviceHost
         }
 
         // ---------------------------------------------------------------- finding things
-
-        sealed class Hit { public Element Element; public Element Host; }
 
         static string TextOf(Element e)
         {
@@ -293,32 +293,31 @@ namespace DeviceHost
             return m.Success ? (m.Groups[1].Value, int.Parse(m.Groups[2].Value)) : (text, 1);
         }
 
-        static List<Hit> Find(string text, Func<Element, string> key)
+        /// <summary>Exact matches of the text first; else elements containing it, buttons first.</summary>
+        static List<Element> Find(string text, Func<Element, string> key)
         {
-            var all = new List<Hit>();
-            foreach (var r in Roots()) all.AddRange(WalkWithItems(r));
-            var exact = all.Where(h => string.Equals(key(h.Element)?.Trim(), text, StringComparison.OrdinalIgnoreCase)).ToList();
+            var all = Roots().SelectMany(WalkWithItems).ToList();
+            var exact = all.Where(e => string.Equals(key(e)?.Trim(), text, StringComparison.OrdinalIgnoreCase)).ToList();
             if (exact.Count > 0) return exact;
-            return all.Where(h => key(h.Element)?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
-                .OrderBy(h => h.Element is Button ? 0 : 1).ToList();
+            return all.Where(e => key(e)?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0).OrderBy(e => e is Button ? 0 : 1).ToList();
         }
 
-        /// <summary>Walks the tree; Host is set on every element inside a list item to that item's list, and Element's item root is found by walking up.</summary>
-        static IEnumerable<Hit> WalkWithItems(Element root)
+        /// <summary>The visible elements in screen order; notes each list item's list in itemOf.</summary>
+        static List<Element> WalkWithItems(Element root)
         {
-            var result = new List<Hit>();
-            void Go(Element e, Element host, Element list)
+            var result = new List<Element>();
+            void Go(Element e, Element host)
             {
                 if (!Visible(e)) return;
-                result.Add(new Hit { Element = e, Host = list });
+                result.Add(e);
                 var childHost = IsItemsHost(e) ? e : host;
                 foreach (var c in Children(e))
                 {
-                    if (childHost != null && IsItemOf(c, childHost)) { itemOf[c] = childHost; Go(c, null, childHost); }
-                    else Go(c, childHost, list);
+                    if (childHost != null && IsItemOf(c, childHost)) { itemOf[c] = childHost; Go(c, null); }
+                    else Go(c, childHost);
                 }
             }
-            Go(root, null, null);
+            Go(root, null);
             return result;
         }
 
@@ -353,27 +352,27 @@ namespace DeviceHost
             var hits = Find(text, e => TextOf(e) ?? e.AutomationId ?? (e is Image im && Tappable(im) ? Source(im.Source) : null));
             if (hits.Count < n) return $"nothing shows \"{text}\"" + (TopPopup() != null ? " in the popup" : "");
             var hit = hits[n - 1];
-            for (Element e = hit.Element; e != null && !(e is Page); e = e.Parent)
+            for (Element e = hit; e != null && !(e is Page); e = e.Parent)
             {
                 var done = Activate(e);
                 if (done != null) return done;
                 if (itemOf.TryGetValue(e, out var list)) return TapItem(list, e);
             }
             // A label names the switch or check box that follows it nearby.
-            if (hit.Element is Label)
+            if (hit is Label)
             {
-                Element branch = hit.Element;
+                Element branch = hit;
                 for (int up = 0; up < 3 && branch.Parent != null && !(branch.Parent is Page); up++, branch = branch.Parent)
                 {
                     var after = false;
                     foreach (var h in WalkWithItems(branch.Parent))
                     {
-                        if (h.Element == branch) { after = true; continue; }
-                        if (after && IsToggle(h.Element) && !IsInside(h.Element, branch) && Activate(h.Element) is string toggled) return toggled;
+                        if (h == branch) { after = true; continue; }
+                        if (after && IsToggle(h) && !IsInside(h, branch) && Activate(h) is string toggled) return toggled;
                     }
                 }
             }
-            return $"\"{TextOf(hit.Element) ?? text}\" is not tappable";
+            return $"\"{TextOf(hit) ?? text}\" is not tappable";
         }
 
         static bool IsToggle(Element e) => e is Switch || e is CheckBox || e.GetType().GetProperty("IsOn") != null || e.GetType().GetProperty("IsChecked") != null;
@@ -434,7 +433,7 @@ namespace DeviceHost
             }
             // The list stand-ins offer a public method raising ItemTapped for an item.
             var m = list.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(x => x.Name.Contains("ItemTapped") && x.GetParameters().Length == 1);
+                .FirstOrDefault(x => !x.IsSpecialName && x.Name.Contains("ItemTapped") && x.GetParameters().Length == 1);
             if (m == null) return "the list " + list.GetType().Name + " takes no item taps";
             m.Invoke(list, new[] { item.BindingContext });
             return "item " + item.BindingContext;
@@ -483,7 +482,7 @@ namespace DeviceHost
 
         static Element FindField(string field)
         {
-            var all = Roots().SelectMany(WalkWithItems).Select(h => h.Element).ToList();
+            var all = Roots().SelectMany(WalkWithItems).ToList();
             var fields = all.Where(IsField).ToList();
             bool Eq(string a) => string.Equals(a?.Trim(), field, StringComparison.OrdinalIgnoreCase);
             var hit = fields.FirstOrDefault(f => Eq(f.AutomationId));
@@ -522,6 +521,7 @@ namespace DeviceHost
         /// <summary>Answers the pending alert or action sheet with a button.</summary>
         public string Answer(string button)
         {
+            if (Phone.Killed) return "the app's process is dead";
             if (Phone.PendingDialogs().Count == 0) return "no dialog is open";
             var ok = Phone.AnswerDialog(button.Trim());
             WaitIdle();
@@ -566,6 +566,16 @@ namespace DeviceHost
         {
             lock (Phone.InstalledPackages) { if (install) { if (!Phone.InstalledPackages.Contains(package)) Phone.InstalledPackages.Add(package); } else Phone.InstalledPackages.Remove(package); }
             return (install ? "installed " : "removed ") + package;
+        }
+
+        /// <summary>Taps the app's icon: starts MainActivity again when it has finished (the process lives on).</summary>
+        public string Relaunch()
+        {
+            if (Phone.Killed) return "the app's process is dead: start the Device program again";
+            if (Phone.CurrentActivity != null) return Resume();
+            Phone.Launch(activityType);
+            WaitIdle();
+            return "launched";
         }
 
         /// <summary>Home key and back to the app.</summary>

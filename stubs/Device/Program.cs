@@ -29,11 +29,8 @@ void Show(PhoneSession s, bool always)
     }
 }
 
-PhoneSession session = null;
 var events = new[] { "toast", "alert", "sheet", "prompt", "intent", "install", "killed", "crash", "exception", "finished", "notification", "fingerprint", "quit" };
-session = PhoneSession.Launch(server, data);
-session.Event += (kind, text) => { if (Array.IndexOf(events, kind) >= 0) Say($"! {kind}: {text}"); };
-foreach (var line in session.Log) Say("! " + line);
+var session = PhoneSession.Launch(server, data, null, (kind, text) => { if (Array.IndexOf(events, kind) >= 0) Say($"! {kind}: {text}"); });
 Show(session, true);
 
 // Whatever changes between commands (answers arriving, timers) is shown once it settles.
@@ -61,36 +58,41 @@ while ((input = Console.ReadLine()) != null)
     var rest = sp < 0 ? "" : input.Substring(sp + 1).Trim();
     string result;
     Volatile.Write(ref commandRunning, true);
-    switch (cmd)
+    try
     {
-        case "tap": result = session.Tap(rest); break;
-        case "type":
-            {
-                // FIELD may be quoted: type "User name" alice
-                var quoted = rest.StartsWith("\"") ? rest.IndexOf('"', 1) : -1;
-                var s2 = quoted > 0 ? quoted + 1 : rest.IndexOf(' ');
-                result = s2 < 0 || s2 >= rest.Length ? "type FIELD TEXT" : session.Type(rest.Substring(0, s2).Trim('"'), rest.Substring(s2 + 1));
-                break;
-            }
-        case "enter": result = session.Enter(rest); break;
-        case "back": result = session.Back(); break;
-        case "answer": result = session.Answer(rest); break;
-        case "notify": result = session.Notify(rest); break;
-        case "set":
-            {
-                var s2 = rest.IndexOf(' ');
-                result = s2 < 0 ? session.Set(rest, "") : session.Set(rest.Substring(0, s2), rest.Substring(s2 + 1).Trim());
-                break;
-            }
-        case "install": result = session.Install(rest, true); break;
-        case "uninstall": result = session.Install(rest, false); break;
-        case "home": result = session.Home(); break;
-        case "resume": result = session.Resume(); break;
-        case "wait": session.WaitIdle(); result = "idle"; break;
-        case "screen": result = null; break;
-        case "quit": session.Dispose(); return 0;
-        default: result = "commands: tap TEXT | type FIELD TEXT | enter FIELD | back | answer BUTTON | notify JSON | screen | set WHAT VALUE | install PKG | uninstall PKG | home | resume | wait | quit"; break;
+        switch (cmd)
+        {
+            case "tap": result = session.Tap(rest); break;
+            case "type":
+                {
+                    // FIELD may be quoted: type "User name" alice
+                    var quoted = rest.StartsWith("\"") ? rest.IndexOf('"', 1) : -1;
+                    var s2 = quoted > 0 ? quoted + 1 : rest.IndexOf(' ');
+                    result = s2 < 0 || s2 >= rest.Length ? "type FIELD TEXT" : session.Type(rest.Substring(0, s2).Trim('"'), rest.Substring(s2 + 1));
+                    break;
+                }
+            case "enter": result = session.Enter(rest); break;
+            case "back": result = session.Back(); break;
+            case "answer": result = session.Answer(rest); break;
+            case "notify": result = session.Notify(rest); break;
+            case "set":
+                {
+                    var s2 = rest.IndexOf(' ');
+                    result = s2 < 0 ? session.Set(rest, "") : session.Set(rest.Substring(0, s2), rest.Substring(s2 + 1).Trim());
+                    break;
+                }
+            case "install": result = session.Install(rest, true); break;
+            case "uninstall": result = session.Install(rest, false); break;
+            case "home": result = session.Home(); break;
+            case "resume": result = session.Resume(); break;
+            case "launch": result = session.Relaunch(); break;
+            case "wait": session.WaitIdle(); result = "idle"; break;
+            case "screen": result = null; break;
+            case "quit": session.Dispose(); return 0;
+            default: result = "commands: tap TEXT | type FIELD TEXT | enter FIELD | back | answer BUTTON | notify JSON | screen | set WHAT VALUE | install PKG | uninstall PKG | home | resume | launch | wait | quit"; break;
+        }
     }
+    catch (Exception ex) { result = "error: " + (ex.InnerException ?? ex).Message; }
     if (result != null) Say("> " + result);
     Show(session, true);
     Volatile.Write(ref commandRunning, false);

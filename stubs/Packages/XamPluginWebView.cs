@@ -1,5 +1,6 @@
-// Stand-in for Xam.Plugin.WebView: FormsWebView keeps its content source; the headless phone draws nothing and runs no script.
+// Stand-in for Xam.Plugin.WebView: FormsWebView keeps its content source and shows it, and any script injected into it, as plain text (no script engine).
 using System;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xam.Plugin.WebView.Abstractions.Enumerations;
 using Xamarin.Forms;
@@ -11,8 +12,12 @@ namespace Xam.Plugin.WebView.Abstractions.Enumerations
 
 namespace Xam.Plugin.WebView.Abstractions
 {
-    public class FormsWebView : View
+    public class FormsWebView : ContentView
     {
+        readonly Label shown = new Label();
+
+        public FormsWebView() => Content = shown;
+
         public static readonly BindableProperty ContentTypeProperty =
             BindableProperty.Create(nameof(ContentType), typeof(WebViewContentType), typeof(FormsWebView), WebViewContentType.Internet);
         public static readonly BindableProperty SourceProperty =
@@ -35,11 +40,18 @@ namespace Xam.Plugin.WebView.Abstractions
         // The content counts as loaded once the main thread gets to it (after the page that set Source has wired its handlers).
         void Load()
         {
+            shown.Text = ContentType == WebViewContentType.StringData ? Plain(Source) : Source;
             if (string.IsNullOrEmpty(Source)) return;
             Device.BeginInvokeOnMainThread(() => OnContentLoaded?.Invoke(this, EventArgs.Empty));
         }
 
-        // No script engine: the script has nothing to run against and yields an empty result.
-        public Task<string> InjectJavascriptAsync(string js) => Task.FromResult(string.Empty);
+        // No script engine: the script is shown as text in place of what it would draw, and yields an empty result.
+        public Task<string> InjectJavascriptAsync(string js)
+        {
+            shown.Text = Plain(js);
+            return Task.FromResult(string.Empty);
+        }
+
+        static string Plain(string html) => Regex.Replace(html ?? "", "<[^>]*>|\\s+", " ").Trim();
     }
 }

@@ -71,7 +71,18 @@ Api.Post("/Mobile/User/Register", c =>
 }, auth: false);
 Api.Post("/Mobile/User/Activate", c => string.IsNullOrEmpty(c.B.Str("activateCode")) ? Api.Err("pa_0001") : true, auth: false);
 Api.Post("/Mobile/User/ReSendEmail", c => c.Db.Users.Any(u => u.UserID == c.B.Str("userID") && u.Email == c.B.Str("email")) ? true : Api.Err("pa_0001"), auth: false);
-Api.Post("/Mobile/MobileVersion/Get", c => c.Db.Version, auth: false);
+Api.Post("/Mobile/MobileVersion/Get", c => new VersionRec
+{
+    Version = c.Db.Version.Version, MinAppApiVersion = c.Db.Version.MinAppApiVersion,
+    ChinaServerAPKDownloadUrl = Api.Here(c, c.Db.Version.ChinaServerAPKDownloadUrl), HKServerAPKDownloadUrl = Api.Here(c, c.Db.Version.HKServerAPKDownloadUrl)
+}, auth: false);
+// The package a download URL of the version record names: a small file made for that version.
+app.MapGet("/download/{name}", (string name) =>
+{
+    lock (Api.Db)
+        return Api.Db.Version.ChinaServerAPKDownloadUrl == "/download/" + name || Api.Db.Version.HKServerAPKDownloadUrl == "/download/" + name
+            ? Results.File(System.Text.Encoding.UTF8.GetBytes($"PelvaLia {Api.Db.Version.Version} package"), "application/vnd.android.package-archive", name) : Results.NotFound();
+});
 Api.Post("/Mobile/CrossCurrencyExchangeRate/SearchAllCCode", c => c.Db.ExchangeRates.Keys.OrderBy(k => k).ToList());
 
 // ---- comments
@@ -131,6 +142,8 @@ public static class Api
 
     public static string NewToken() => Convert.ToHexString(RandomNumberGenerator.GetBytes(24)).ToLowerInvariant();
     public static void Post(string path, Func<Ctx, object> h, bool auth = true) => routes.Add(("/api" + path, h, auth));
+    /// <summary>A URL of this server given as a path ("/download/x.apk") made absolute for the caller.</summary>
+    public static string Here(Ctx c, string url) => url?.StartsWith("/") == true ? $"{c.Http.Request.Scheme}://{c.Http.Request.Host}{url}" : url;
     public static IResult Err(string code, string message = null) => Results.Json(new { msgCode = code, message = message ?? code }, statusCode: 400);
 
     public static void Bind(WebApplication app)

@@ -71,16 +71,32 @@ namespace PelvaLia.Tests
     public sealed class ServerProcess : Program
     {
         public string Url { get; }
+        public string DataFile { get; }
         public ServerProcess(string dataFile = null) : this(FreePort(), dataFile) { }
         ServerProcess(int port, string dataFile)
             : base(Paths.Built("Server", "Server"), $"--urls http://127.0.0.1:{port}" + (dataFile == null ? "" : $" --data \"{dataFile}\""))
         {
             Url = $"http://127.0.0.1:{port}";
+            DataFile = dataFile;
             Assert.True(WaitForLine(l => l.Contains("Data:"), 0, 30000), "server did not start:\n" + Output);
             for (var i = 0; i < 100; i++)
             {
                 try { using var c = new TcpClient(); c.Connect(IPAddress.Loopback, port); return; } catch (SocketException) { Thread.Sleep(100); }
             }
+        }
+        /// <summary>Stops this server and starts a fresh one at the same address: data reloaded, issued tokens forgotten.</summary>
+        public ServerProcess Restart() { Dispose(); return new ServerProcess(new Uri(Url).Port, DataFile); }
+
+        /// <summary>Posts JSON to an API path (after /api) signed in as <paramref name="user"/>; returns the status and body.</summary>
+        public (int Status, string Body) Post(string path, string json, string user = "demo", string password = "Demo@2026")
+        {
+            using var http = new System.Net.Http.HttpClient();
+            var form = new System.Net.Http.FormUrlEncodedContent(new Dictionary<string, string> { ["grant_type"] = "password", ["username"] = user, ["password"] = password });
+            var token = System.Text.Json.Nodes.JsonNode.Parse(http.PostAsync(Url + "/connect/token", form).Result.Content.ReadAsStringAsync().Result)["access_token"].ToString();
+            var request = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Post, Url + "/api" + path) { Content = new System.Net.Http.StringContent(json, System.Text.Encoding.UTF8, "application/json") };
+            request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+            var response = http.Send(request);
+            return ((int)response.StatusCode, response.Content.ReadAsStringAsync().Result);
         }
         static int FreePort() { var l = new TcpListener(IPAddress.Loopback, 0); l.Start(); var p = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return p; }
     }
@@ -134,6 +150,25 @@ namespace PelvaLia.Tests
             string s;
             do { s = Screen(); if (s.Contains(text)) return s; Thread.Sleep(200); } while (sw.ElapsedMilliseconds < timeoutMs);
             return s;
+        }
+
+        /// <summary>Signs in from the consent popup or the login page (default language) and returns the main page's screen.</summary>
+        public string SignIn(string user = "demo", string password = "Demo@2026")
+        {
+            if (Screen().Contains("PrivacyPolicyConfirmPage")) Do("tap 同意");
+            Do("type userName " + user);
+            Do("type password " + password);
+            Do("tap 登录");
+            return WaitFor("tabs:");
+        }
+
+        /// <summary>A value the app keeps in the phone's preferences file, or null.</summary>
+        public string Preference(string key)
+        {
+            var file = Path.Combine(DataDir, "shared_prefs", "preferences.json");
+            for (var i = 0; ; i++)
+                try { return System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(file))?[key]?.ToString(); }
+                catch (Exception e) when (i < 40 && (e is IOException || e is System.Text.Json.JsonException)) { Thread.Sleep(50); } // being replaced
         }
 
         public void Quit() { Proc.StandardInput.WriteLine("quit"); Proc.WaitForExit(10000); }

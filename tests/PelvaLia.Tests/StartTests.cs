@@ -48,6 +48,19 @@ namespace PelvaLia.Tests
         }
 
         [Fact]
+        public void HousekeepingRunsAndAnOfflinePhoneIsToldSo()
+        {
+            using var phone = new PhoneProcess(server.Url);
+            phone.Do("tap 同意");
+            phone.Do("set network off");
+            phone.Do("home");
+            var output = phone.Do("resume");
+            Assert.Contains("! toast: 网络连接不可用", output);
+            Assert.DoesNotContain("! crash", phone.Output);
+            Assert.DoesNotContain("! exception", phone.Output);
+        }
+
+        [Fact]
         public void LoginPageLanguageChoiceChangesItsText()
         {
             using var phone = new PhoneProcess(server.Url);

@@ -74,8 +74,13 @@ namespace Xamarin.Forms
                 var d = new PhoneDialog { Kind = "prompt", Title = a.Title, Message = a.Message };
                 d.Buttons.Add(a.Accept);
                 d.Buttons.Add(a.Cancel);
-                // Answering with the cancel button cancels; any other text is what the person typed.
-                d.Answer = b => { a.SetResult(string.Equals(b, a.Cancel, StringComparison.OrdinalIgnoreCase) ? null : b); return true; };
+                // The cancel button cancels, the accept button keeps the initial value; any other text is what the person typed.
+                d.Answer = b =>
+                {
+                    a.SetResult(string.Equals(b, a.Cancel, StringComparison.OrdinalIgnoreCase) ? null
+                        : string.Equals(b, a.Accept, StringComparison.OrdinalIgnoreCase) ? a.InitialValue ?? "" : b);
+                    return true;
+                };
                 phone.AddDialog(d);
             });
         }

@@ -1,8 +1,10 @@
 using System;
+using FormsToolkit;
 using PelvaLia.Controls;
 using PelvaLia.Helpers;
 using PelvaLia.Models;
 using PelvaLia.ViewModels;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PelvaLia.Views.Messages
@@ -20,6 +22,15 @@ namespace PelvaLia.Views.Messages
         {
             InitializeComponent();
             BindingContext = viewModel = new MessageListViewModel();
+            MessagingService.Current.Unsubscribe<object>(MessageKeys.EbayMessageListDeleteConfirmKey);
+            MessagingService.Current.Subscribe<object>(MessageKeys.EbayMessageListDeleteConfirmKey, (m, message) =>
+            {
+                if (message is MobileBaseMessageEntity entity)
+                {
+                    viewModel.ItemIndex = viewModel.MessageCollection.IndexOf(entity);
+                    viewModel.DeleteMessage(entity);
+                }
+            });
         }
 
         protected override void OnAppearing()
@@ -35,6 +46,11 @@ namespace PelvaLia.Views.Messages
         async void OnListViewItemTapped(object sender, Syncfusion.ListView.XForms.ItemTappedEventArgs e)
         {
             await NavigationHelper.PushAsync(Navigation, new MessageDetailPage(e.ItemData as MobileBaseMessageEntity), false);
+        }
+
+        void OnDeleteTapped(object sender, EventArgs e)
+        {
+            viewModel.DeleteConfirm(((BindableObject)sender).BindingContext);
         }
 
         private void PullToRefreshRefreshing(object sender, EventArgs e)
