@@ -224,7 +224,8 @@ namespace DeviceHost
                 case ActivityIndicator ai: return ai.IsRunning ? "(loading...)" : "";
                 case ProgressBar pb: return $"(progress {pb.Progress:P0})";
                 case WebView wv: return "(web: " + (wv.Source is UrlWebViewSource u ? u.Url : wv.Source is HtmlWebViewSource h ? Shorten(h.Html) : "") + ")";
-                case Image im: return Tappable(im) ? "[" + (im.AutomationId ?? Source(im.Source) ?? "image") + "]" : "";
+                case Image im: return Tappable(im) ? "[" + (im.AutomationId ?? Source(im.Source) ?? "image") + "]" : im.Source is UriImageSource pic ? "(picture " + pic.Uri + ")" : "";
+                case Frame fr when Swatch(fr) != null: return "(" + Swatch(fr) + ")";
             }
             if (Children(e).Count > 0) return null;
             var text = Prop(e, "Text");
@@ -236,8 +237,11 @@ namespace DeviceHost
             return string.IsNullOrWhiteSpace(text) ? "" : text.Trim();
         }
 
-        static string Shorten(string s) { s = System.Text.RegularExpressions.Regex.Replace(s ?? "", "<[^>]*>|\\s+", " ").Trim(); return s.Length > 80 ? s.Substring(0, 80) + "..." : s; }
+        static string Shorten(string s) { s = System.Text.RegularExpressions.Regex.Replace(s ?? "", "<img[^>]*?src=\"([^\"]*)\"[^>]*>", " (picture $1) "); s = System.Text.RegularExpressions.Regex.Replace(s, "<[^>]*>|\\s+", " ").Trim(); return s.Length > 160 ? s.Substring(0, 160) + "..." : s; }
         static string Source(ImageSource s) => s is FileImageSource f ? f.File : s is UriImageSource u ? u.Uri?.ToString() : null;
+        /// <summary>A colour swatch (an empty frame) shows its colour's name.</summary>
+        static string Swatch(Frame f) => f.Content != null || f.BackgroundColor.IsDefault ? null
+            : typeof(Color).GetFields(BindingFlags.Public | BindingFlags.Static).FirstOrDefault(x => x.FieldType == typeof(Color) && x.Name != "Default" && (Color)x.GetValue(null) == f.BackgroundColor)?.Name ?? f.BackgroundColor.ToHex();
         static bool Tappable(View v) => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
         /// <summary>The lines an element shows: items of lists on one line each ("- a | b"), rows of a horizontal layout joined.</summary>
@@ -274,6 +278,7 @@ namespace DeviceHost
                 case Entry en: return en.Placeholder;
                 case Editor ed: return ed.Placeholder;
                 case SearchBar sb: return sb.Placeholder;
+                case Frame fr when Swatch(fr) != null: return Swatch(fr);
             }
             return Children(e).Count == 0 ? Prop(e, "Text") : null;
         }
@@ -349,7 +354,7 @@ namespace DeviceHost
                 if (tool != null) { ((IMenuItemController)tool).Activate(); return "toolbar " + tool.Text; }
             }
             itemOf.Clear();
-            var hits = Find(text, e => TextOf(e) ?? e.AutomationId ?? (e is Image im && Tappable(im) ? Source(im.Source) : null));
+            var hits = Find(text, e => TextOf(e) ?? e.AutomationId ?? (e is Image im && (Tappable(im) || im.Source is UriImageSource) ? Source(im.Source) : e is ImageButton ib ? Source(ib.Source) : null));
             if (hits.Count < n) return $"nothing shows \"{text}\"" + (TopPopup() != null ? " in the popup" : "");
             var hit = hits[n - 1];
             for (Element e = hit; e != null && !(e is Page); e = e.Parent)
@@ -384,7 +389,7 @@ namespace DeviceHost
             {
                 case Button b when b.IsEnabled: ((IButtonController)b).SendClicked(); return "clicked " + b.Text;
                 case ImageButton ib when ib.IsEnabled: ((IButtonController)ib).SendClicked(); return "clicked image button";
-                case Switch s when s.IsEnabled: s.IsToggled = !s.IsToggled; return "switch " + (s.IsToggled ? "on" : "off");
+                case Switch s when s.IsEnabled: s.IsToggled = !s.IsToggled; return "toggled switch";
                 case CheckBox c when c.IsEnabled: c.IsChecked = !c.IsChecked; return "checkbox " + (c.IsChecked ? "checked" : "unchecked");
                 case RadioButton r when r.IsEnabled: r.IsChecked = true; return "radio " + Str(r.Content);
             }
@@ -424,19 +429,12 @@ namespace DeviceHost
 
         static string TapItem(Element list, Element item)
         {
-            if (list is ListView lv)
-            {
-                var items = lv.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
-                var cell = item as Cell ?? item.Parent as Cell;
-                lv.NotifyRowTapped(items.IndexOf(item.BindingContext), cell);
-                return "item " + item.BindingContext;
-            }
             // The list stand-ins offer a public method raising ItemTapped for an item.
             var m = list.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .FirstOrDefault(x => !x.IsSpecialName && x.Name.Contains("ItemTapped") && x.GetParameters().Length == 1);
             if (m == null) return "the list " + list.GetType().Name + " takes no item taps";
             m.Invoke(list, new[] { item.BindingContext });
-            return "item " + item.BindingContext;
+            return "item " + string.Join(" | ", Collect(item, null).Take(3));
         }
 
         /// <summary>Types into the field named by AutomationId, x:Name, placeholder or the label before it.</summary>
@@ -503,6 +501,23 @@ namespace DeviceHost
                     if (next != null) return next;
                 }
             return fields.FirstOrDefault(f => (Prop(f, "Placeholder") ?? TextOf(f))?.IndexOf(field, StringComparison.OrdinalIgnoreCase) >= 0);
+        }
+
+        /// <summary>Pulls the first pull-to-refresh on the screen down.</summary>
+        public string Pull()
+        {
+            var result = OnMain(() =>
+            {
+                foreach (var e in Roots().SelectMany(WalkWithItems))
+                {
+                    if (e is RefreshView rv) { rv.IsRefreshing = true; return "pulled"; }
+                    var m = e.GetType().GetMethod("StartRefresh", BindingFlags.Public | BindingFlags.Instance, null, System.Type.EmptyTypes, null);
+                    if (m != null) { m.Invoke(e, null); return "pulled"; }
+                }
+                return "nothing to pull";
+            }, 10000, "main thread busy");
+            WaitIdle();
+            return result;
         }
 
         /// <summary>The back key: the top popup first, then the activity.</summary>

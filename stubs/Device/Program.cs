@@ -29,6 +29,8 @@ void Show(PhoneSession s, bool always)
     }
 }
 
+// An exception escaping a thread-pool thread ends the process, as on the phone; say so first.
+AppDomain.CurrentDomain.UnhandledException += (s, e) => Say("! crash: " + e.ExceptionObject);
 var events = new[] { "toast", "alert", "sheet", "prompt", "intent", "install", "killed", "crash", "exception", "finished", "notification", "fingerprint", "quit" };
 var session = PhoneSession.Launch(server, data, null, (kind, text) => { if (Array.IndexOf(events, kind) >= 0) Say($"! {kind}: {text}"); });
 Show(session, true);
@@ -73,6 +75,7 @@ while ((input = Console.ReadLine()) != null)
                 }
             case "enter": result = session.Enter(rest); break;
             case "back": result = session.Back(); break;
+            case "pull": result = session.Pull(); break;
             case "answer": result = session.Answer(rest); break;
             case "notify": result = session.Notify(rest); break;
             case "set":
@@ -89,7 +92,7 @@ while ((input = Console.ReadLine()) != null)
             case "wait": session.WaitIdle(); result = "idle"; break;
             case "screen": result = null; break;
             case "quit": session.Dispose(); return 0;
-            default: result = "commands: tap TEXT | type FIELD TEXT | enter FIELD | back | answer BUTTON | notify JSON | screen | set WHAT VALUE | install PKG | uninstall PKG | home | resume | launch | wait | quit"; break;
+            default: result = "commands: tap TEXT | type FIELD TEXT | enter FIELD | back | pull | answer BUTTON | notify JSON | screen | set WHAT VALUE | install PKG | uninstall PKG | home | resume | launch | wait | quit"; break;
         }
     }
     catch (Exception ex) { result = "error: " + (ex.InnerException ?? ex).Message; }

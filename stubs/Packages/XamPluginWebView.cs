@@ -1,5 +1,6 @@
 // Stand-in for Xam.Plugin.WebView: FormsWebView keeps its content source and shows it, and any script injected into it, as plain text (no script engine).
 using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xam.Plugin.WebView.Abstractions.Enumerations;
@@ -40,7 +41,8 @@ namespace Xam.Plugin.WebView.Abstractions
         // The content counts as loaded once the main thread gets to it (after the page that set Source has wired its handlers).
         void Load()
         {
-            shown.Text = ContentType == WebViewContentType.StringData ? Plain(Source) : Source;
+            var asset = ContentType == WebViewContentType.LocalFile ? Path.Combine(AppContext.BaseDirectory, "Assets", Source ?? "") : null;
+            shown.Text = ContentType == WebViewContentType.StringData ? Plain(Source) : File.Exists(asset) ? Plain(File.ReadAllText(asset)) : Source;
             if (string.IsNullOrEmpty(Source)) return;
             Device.BeginInvokeOnMainThread(() => OnContentLoaded?.Invoke(this, EventArgs.Empty));
         }
@@ -52,6 +54,6 @@ namespace Xam.Plugin.WebView.Abstractions
             return Task.FromResult(string.Empty);
         }
 
-        static string Plain(string html) => Regex.Replace(html ?? "", "<[^>]*>|\\s+", " ").Trim();
+        static string Plain(string html) => Regex.Replace(html ?? "", "<(script|style|head)\\b.*?</\\1>|<[^>]*>|\\s+", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase).Trim();
     }
 }

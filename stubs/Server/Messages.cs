@@ -18,6 +18,8 @@ public static class Messages
         o.Remove("tagKeys"); o.Remove("pictures");
         o["ebayMsgTagList"] = JsonSerializer.SerializeToNode(m.TagKeys.Select(t => new { EbayMsgRTTagKey = RtKey(m.EbayMsgKey, t), m.EbayMsgKey, EbayMsgTagKey = t, EbayMsgTag = db.Tags.FirstOrDefault(x => x.EbayMsgTagKey == t)?.EbayMsgTag ?? "" }), Db.Json);
         o["ebayMsgImageList"] = JsonSerializer.SerializeToNode(m.Pictures.Select((p, i) => new { m.EbayMsgKey, Seq = i, p.SmallPictureUrl, p.BigPictureUrl }), Db.Json);
+        // The buyer's pictures are part of the message's HTML; a tap hands the picture to the app's web view bridge.
+        o["body"] = m.Body + string.Concat(m.Pictures.Select(p => $"<img src=\"{p.SmallPictureUrl}\" onclick=\"invokeCSharpAction(this.src)\" />"));
         return o;
     }
     /// <summary>Applies a change to the caller's messages named in the request and bumps their UpdateDate so the app's sync picks it up.</summary>

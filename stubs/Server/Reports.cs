@@ -312,7 +312,7 @@ public static class Reports
             return Marketing(f, ls => ls.Select(l => new
             {
                 l.EbayListingKey, l.EbayUserKey, l.PictureURL, CCode = f.Cur, l.EbayItemID, EbayItemTitle = l.Title, l.EbaySiteID, l.EbayListType, EbayListingStatus = 1,
-                StartPrice = Math.Round(f.M(l.StartPrice, l.CCode), 2), ReservePrice = Math.Round(f.M(l.ReservePrice, l.CCode), 2), BinPrice = Math.Round(f.M(l.BinPrice, l.CCode), 2),
+                StartPrice = Math.Round(f.M(l.EbayListType == 1 ? l.StartPrice : l.Price, l.CCode), 2), ReservePrice = Math.Round(f.M(l.ReservePrice, l.CCode), 2), BinPrice = Math.Round(f.M(l.BinPrice, l.CCode), 2),
                 EbayUserShortName = Sn(f, l.EbayUserKey), l.EbayCounter, l.SoldQTY, OnlineDays = Days(l)
             }), x => x.EbayCounter, x => x.SoldQTY, x => x.OnlineDays);
         });

@@ -63,6 +63,7 @@ namespace PelvaLia.Tests
             using var phone = new PhoneProcess(backend.Server.Url);
             var screen = phone.SignIn(user, password);
             Assert.Contains("(DashboardPage)", screen);
+            Assert.Contains("toolbar: [All]", screen);
             Assert.Equal(user, phone.Preference("UserIDKey"));
             Assert.Contains("GadgetHub", phone.Preference("CurrentSelectedEbayUserListKey"));
             Assert.Equal(pro, phone.Preference("ProHasBeenPurchasedKey"));

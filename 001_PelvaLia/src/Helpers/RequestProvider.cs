@@ -365,7 +365,7 @@ namespace PelvaLia.Helpers
                 case HttpStatusCode.Unauthorized:
                     // Refreshes the token for the next call; when the refresh is refused the user is
                     // logged out. This request is not retried and still reports failure.
-                    if (await TokenHelper.AcquireTokenAsync(true) == null) FormsToolkit.MessagingService.Current.SendMessage(MessageKeys.LogoutKey);
+                    if (await TokenHelper.AcquireTokenAsync(true) == null) Device.BeginInvokeOnMainThread(() => FormsToolkit.MessagingService.Current.SendMessage(MessageKeys.LogoutKey));
                     return new ResultData<TResult> { IsSuccess = false, Message = "" };
                 default:
 

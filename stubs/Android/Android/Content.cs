@@ -141,7 +141,6 @@ namespace Android.Locations
     public partial class LocationManager : Java.Lang.Object
     {
         public const string GpsProvider = "gps";
-        public const string NetworkProvider = "network";
-        public bool IsProviderEnabled(string provider) => provider == GpsProvider ? Phone.Current.GpsOn : Phone.Current.NetworkOn;
+        public bool IsProviderEnabled(string provider) => Phone.Current.GpsOn;
     }
 }

@@ -104,7 +104,7 @@ namespace Xamarin.Essentials
         {
             var phone = Phone.Current;
             if (!phone.LocationPermitted) throw new PermissionException("LocationWhenInUse permission was not granted: Denied");
-            if (!phone.GpsOn && !phone.NetworkOn) throw new FeatureNotEnabledException("Location services are not enabled on device.");
+            if (!phone.GpsOn) throw new FeatureNotEnabledException("Location services are not enabled on device.");
             var fix = phone.Location;
             return Task.FromResult(fix == null ? null : new Location(fix.Latitude, fix.Longitude));
         }

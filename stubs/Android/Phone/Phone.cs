@@ -67,6 +67,7 @@ namespace Android.Stubs
 
         public bool NetworkOn { get; set; } = true;
         public bool WifiOn { get; set; } = true;
+        /// <summary>Location services (the GPS and network location providers).</summary>
         public bool GpsOn { get; set; } = true;
         public bool LocationPermitted { get; set; } = true;
         /// <summary>The current fix; null when the phone has none.</summary>
@@ -176,9 +177,6 @@ namespace Android.Stubs
             }
             Report("intent", intent.ToString());
         }
-
-        /// <summary>Installs the requested APK: the package's version becomes the given one.</summary>
-        public void InstallUpdate(string versionName, int versionCode) { VersionName = versionName; VersionCode = versionCode; }
 
         // --- broadcasts ---
         internal void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { lock (gate) receivers.Add(new KeyValuePair<BroadcastReceiver, IntentFilter>(receiver, filter)); }

@@ -255,36 +255,7 @@ namespace PelvaLia.ViewModels.Analysis.Listing.User
                         {
                             collection.Add(item);
                         }
-                        foreach (var item in tableCountData)
-                        {
-                            if (item.SmallGroupName== "Amount")
-                            {
-                                item.BigGroupName = getBigGroupName(item.BigGroupName);
-                            }
-                            else
-                            {
-                                item.BigGroupName = "";
-                            }
-                            if (item.SmallGroupName == "Fee")
-                            {
-                                //判断是否是合计，是，就不合并行了
-                                if (item.Name=="")
-                                {
-                                    item.SmallGroupName = LocalResources[item.SmallGroupName] + LocalResources["Total"];
-                                }
-                                else
-                                {
-                                    item.IsFeeField = true;
-                                    item.SmallGroupName = item.Name;
-                                }
-                            }
-                            else
-                            {
-                                item.SmallGroupName = LocalResources[item.SmallGroupName];
-                            }
-
-                            collection.Add(item);
-                        }
+                        HandleTableCountDataNew(tableCountData, collection, getBigGroupName, true);
                         ListingTableCountCollection = collection;
                         if (ListingTableCountCollection.Count == 0)
                         {

@@ -1,0 +1,139 @@
+using Xunit;
+
+namespace PelvaLia.Tests
+{
+    /// <summary>Every page the main page's tabs and menus reach opens with its content, and the phone logs no crash.</summary>
+    public class PagesTests
+    {
+        /// <summary>Runs <paramref name="command"/> (if any) and waits until the screen shows each text.</summary>
+        static void Open(PhoneProcess phone, string command, params string[] texts)
+        {
+            if (command != null) phone.Do(command);
+            foreach (var text in texts) Assert.Contains(text, phone.WaitFor(text));
+        }
+
+        static void NoCrash(PhoneProcess phone) => Assert.DoesNotMatch(@"! (crash|exception)|Unhandled exception", phone.Output);
+
+        [Fact]
+        public void TabsAndAccountEntriesOpen()
+        {
+            using var server = new ServerProcess(); // opening a system message marks it read
+            using var phone = new PhoneProcess(server.Url);
+            Assert.Contains("tabs: *首页* | 菜单 | 消息 | 我的", phone.SignIn());
+            Open(phone, null, "(DashboardPage)", "新订单", "美国");
+            Open(phone, "tap All", "popup: EbayUserFilterPage", "HausGarten");
+            phone.Do("back");
+            Open(phone, "tap USD", "popup: CurrencyFilterPage", "EUR");
+            phone.Do("back");
+            Open(phone, "tap 菜单", "(MainMenuNewPage)", "发货");
+            Open(phone, "tap 消息", "(MessageListPage)", "Scheduled maintenance");
+            Open(phone, "tap Scheduled maintenance", "(MessageDetailPage)", "down for 30 minutes");
+            phone.Do("back");
+            Open(phone, "tap 我的", "(AccountPage)", "Demo Seller", "当前版本");
+            Open(phone, "tap 我的反馈", "(CommentListPage)", "dark theme");
+            Open(phone, "tap 意见反馈", "(CommentAddPage)", "选择反馈类型");
+            phone.Do("back");
+            phone.Do("back");
+            Open(phone, "tap 设置", "(SettingPage)", "指纹登录");
+            Open(phone, "tap 语言设置", "popup: LanguageSettingPage", "English");
+            phone.Do("back");
+            phone.Do("back");
+            Open(phone, "tap 用户协议和隐私政策", "popup: TermsOfServicePage");
+            NoCrash(phone);
+        }
+
+        [Fact]
+        public void AnalysisMenusOpenEveryReport()
+        {
+            using var server = new ServerProcess();
+            using var phone = new PhoneProcess(server.Url);
+            phone.SignIn();
+            phone.Do("tap 菜单");
+            Open(phone, "tap 访问", "== 访问 (MainMenuNewPage)");
+            Open(phone, "tap 时段", "(VisitPeriodTimePage)");
+            foreach (var (tab, page) in new[] { ("国家", "VisitCountryPage"), ("设备", "VisitDevicePage"), ("操作系统", "VisitOSPage"), ("浏览器", "VisitBrowserPage"), ("平台", "VisitMobilePage") })
+                Open(phone, "tap " + tab, $"== {tab} ({page})");
+            phone.Do("back");
+            phone.Do("back");
+
+            Open(phone, "tap 刊登", "== 刊登 (MainMenuNewPage)");
+            Open(phone, "tap 新刊登", "(ListingUserLoadMoreNewPage)", "ToyLand");
+            Open(phone, "tap 结束刊登", "== 结束刊登 (ListingUserLoadMoreNewPage)");
+            Open(phone, "tap eBay站点", "(ListingUserSitePage)", "合计");
+            Open(phone, "tap SKU", "(ListingUserSKUPage)", "HAUS-LAMP");
+            Open(phone, "tap eBay账号", "popup: EbayUserAndSiteMultiSelectFilterPage", "全选", "德国");
+            phone.Do("tap 取消");
+            phone.Do("back");
+            Open(phone, "tap 新刊登 #2", "(ListingSiteNewPage)", "美国");
+            Open(phone, "tap 结束刊登", "== 结束刊登 (ListingSiteNewPage)");
+            Open(phone, "tap SKU", "(ListingSiteSKUPage)", "HAUS-LAMP");
+            phone.Do("back");
+            Open(phone, "tap 刊登类型", "(ListingEbayListTypePage)");
+            Open(phone, "tap GTC", "(ListingGTCPage)");
+            phone.Do("back");
+            phone.Do("back");
+
+            Open(phone, "tap 销售", "== 销售 (MainMenuNewPage)");
+            Open(phone, "tap eBay账号 #2", "(SalesOrderUserPage)", "HausGarten");
+            Open(phone, "tap eBay站点", "(SalesOrderUserSitePage)", "合计");
+            Open(phone, "tap SKU", "(SalesOrderUserSKUPage)", "HAUS-SHEAR");
+            Open(phone, "tap 国家", "(SalesOrderUserCountryPage)", "法国");
+            phone.Do("back");
+            Open(phone, "tap eBay站点 #3", "(SalesOrderSitePage)");
+            Open(phone, "tap SKU", "(SalesOrderSiteSKUPage)", "HAUS-SHEAR");
+            phone.Do("back");
+            Open(phone, "tap eBay站点 #4", "(SalesOrderSiteCountryPage)", "法国");
+            phone.Do("back");
+            phone.Do("back");
+
+            Open(phone, "tap SKU", "== SKU (MainMenuNewPage)");
+            Open(phone, "tap 浏览最多", "(SKUMarketingMostViewedPage)", "浏览量", "HAUS-POT");
+            Open(phone, "tap 浏览最少", "(SKUMarketingLessViewedPage)", "TOY-DOLL");
+            Open(phone, "tap 销量最多", "(SKUMarketingMostSoldPage)", "HAUS-SHEAR");
+            Open(phone, "tap 销量最少", "(SKUMarketingLessSoldPage)", "GAD-EARBUD");
+            phone.Do("back");
+            phone.Do("back");
+
+            Open(phone, "tap 发货", "== 发货 (MainMenuNewPage)");
+            Open(phone, "tap 物流商", "(DeliveryUserCarrierPage)");
+            Open(phone, "tap 运输方式", "(DeliveryUserShippingPage)");
+            phone.Do("back");
+            Open(phone, "tap 运输方式 #2", "(DeliveryCarrierShippingPage)");
+            phone.Do("back");
+            Open(phone, "tap 7 天", "== 7 天 (DeliveryAgingPage)", "72H");
+            Open(phone, "tap 30 天", "== 30 天 (DeliveryAgingPage)");
+            phone.Do("back");
+            phone.Do("back");
+
+            Open(phone, "tap 刊登 #2", "== 刊登 (MainMenuNewPage)", "刊登营销");
+            foreach (var (entry, page, text) in new[] { ("浏览最多", "ListingMarketingMostViewedPage", "GadgetHub"), ("浏览最少", "ListingMarketingLessViewedPage", "ToyLand"),
+                ("销量最多", "ListingMarketingMostSoldPage", "Solar garden lamp set"), ("销量最少", "ListingMarketingLessSoldPage", "GadgetHub") })
+            {
+                Open(phone, "tap " + entry, $"({page})", text);
+                phone.Do("back");
+            }
+            NoCrash(phone);
+        }
+
+        [Fact]
+        public void EbayMessageMenuOpensListsDetailAndFilter()
+        {
+            using var server = new ServerProcess(); // opening a message marks it read
+            using var phone = new PhoneProcess(server.Url);
+            phone.SignIn();
+            phone.Do("tap 菜单");
+            Open(phone, "tap eBay消息", "== 收件箱 (EbayMsgListPage)", "Cable length");
+            Open(phone, "tap Cable length", "(EbayMsgDetailPage)", "Is the 2m cable also available in 3m?");
+            phone.Do("back");
+            Open(phone, "tap All", "popup: EbayUserEbayMsgFilterPage", "GadgetHub");
+            Open(phone, "tap ToyLand", "toolbar: [  ] [ToyLand]", "Question about the racing car");
+            Open(phone, "back", "(EbayMsgMenuPage)", "收件箱", "发送队列");
+            Open(phone, "tap 发送队列", "(EbayMsgQueueListPage)", "Re: Question about the racing car");
+            phone.Do("back");
+            Open(phone, "tap 已发送", "== 已发送 (EbayMsgListPage)", "Re: Combined shipping?");
+            phone.Do("back");
+            Open(phone, "tap Urgent", "== Urgent (EbayMsgListPage)", "Payment issue");
+            NoCrash(phone);
+        }
+    }
+}
