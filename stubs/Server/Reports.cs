@@ -275,6 +275,7 @@ public static class Reports
         R("/Mobile/EbayListing/GetGTCCount", f =>
         {
             var g = Gtc(f, 7);
+            if (g.Count == 0) return new List<object>();
             return Enumerable.Range(0, 7).Select(i => f.Now.AddDays(i)).Select(d => new { Name = d.ToString("yyyy-MM-dd"), Value = S(g.Count(x => x.day == d)) }).ToList();
         });
         R("/Mobile/EbayListing/GetGTCTableCount", f =>

@@ -147,6 +147,26 @@ namespace PelvaLia.Tests
             Assert.Contains("== LoginPage", again.Screen());
         }
 
+        [Theory]
+        [InlineData("demo", "Demo@2026")]
+        [InlineData("staff", "Staff@2026")]
+        public void OnAndroidTheAccountTabNeitherOffersNorShowsPro(string user, string password)
+        {
+            // staff holds a verified, current purchase record; demo none.
+            using var paid = new ServerProcess(DataFile(d => d["purchases"] = new JsonArray(new JsonObject
+            {
+                ["mobileInAppPurchaseRecordKey"] = Guid.NewGuid().ToString(), ["adminUserKey"] = "09ac229b-9b83-5f7e-a04c-a555c30f39bb",
+                ["userKey"] = "94ad710b-e5e4-5a49-b82a-2c19ab4ad433", ["productID"] = "pro", ["transactionID"] = "t1", ["price"] = 9.99,
+                ["currencyCode"] = "USD", ["purchaseDate"] = "-10d", ["expirationDate"] = "+355d", ["verifyPurchaseStatus"] = 1, ["creationDate"] = "-10d"
+            })));
+            using var phone = new PhoneProcess(paid.Url);
+            phone.SignIn(user, password);
+            var screen = phone.Do("tap 我的");
+            Assert.Contains("(AccountPage)", screen);
+            Assert.DoesNotContain("专业版", screen);
+            Assert.DoesNotContain("到期时间", screen);
+        }
+
         [Fact]
         public void CheckingWhenUpToDateSaysSo()
         {

@@ -94,9 +94,82 @@ namespace PelvaLia.Tests
             Assert.Contains("新刊登\n今天  昨天  前天\n数量  2  1  1\nSKU  2  1  1\n金额  30.00  30.00  40.00\nFeeInsertion  0.40  0.35  0.45\nFeeSubtitle  1.00  -  -\n费用合计  1.40  0.35  0.45", screen);
             Assert.Contains("结束刊登\n今天  昨天  前天\n数量  1  -  -\nSKU  1  -  -\n金额  50.00  -  -\nFeeInsertion  0.55  -  -\n费用合计  0.55  -  -", screen);
             Assert.Contains("美国  3  -  2  1\n英国  1  1  -  -\n德国  1  -  1  -", screen);
-            Assert.Contains("新订单  1  1", screen);
-            Assert.Contains("订单金额  50.00  100.00", screen);
-            Assert.Contains("已付款订单  1  1", screen);
+            // yesterday against the day before: the growth rate, 100% when the day before had none
+            Assert.Contains("新订单  1  1  0.00%  1", screen);
+            Assert.Contains("订单金额  50.00  100.00  150.00%  40.00", screen);
+            Assert.Contains("已付款订单  1  1  100%  -", screen);
+        }
+        [Fact]
+        public void AccountChosenOnTheDashboardNarrowsIt()
+        {
+            using var phone = AnalysisData.SignedIn(server);
+            phone.WaitFor("费用合计  1.40  0.35  0.45");
+            Assert.Contains("- Gamma", phone.Do("tap All"));
+            phone.Do("tap Beta");
+            var screen = phone.WaitFor("费用合计  -  0.35  -");
+            Assert.Contains("toolbar: [Beta] [USD]", screen);
+            Assert.Contains("新刊登\n今天  昨天  前天\n数量  -  1  -\nSKU  -  1  -\n金额  -  30.00  -\n", screen);
+            Assert.Contains("结束刊登\n今天  昨天  前天\n数量  1  -  -\n", screen);
+            Assert.Contains("eBay站点  刊登  拍卖  一口价  多属性\n美国  1  -  -  1\neBay消息", screen);
+            Assert.Contains("新订单  -  1", screen);
+            phone.Do("tap Beta");
+            phone.Do("tap All");
+            Assert.Contains("toolbar: [All] [USD]", phone.WaitFor("费用合计  1.40  0.35  0.45"));
+        }
+
+        [Fact]
+        public void CurrencyChosenOnTheDashboardConvertsTheAmountsOfEveryReport()
+        {
+            using var phone = AnalysisData.SignedIn(server);
+            phone.WaitFor("费用合计  1.40  0.35  0.45");
+            Assert.Contains("- EUR", phone.Do("tap USD"));
+            phone.Do("tap EUR");
+            var screen = phone.WaitFor("费用合计  0.70  0.18  0.23");
+            Assert.Contains("toolbar: [All] [EUR]", screen);
+            Assert.Contains("金额  15.00  15.00  20.00\n", screen);
+            Assert.Contains("订单金额  25.00  50.00", screen);
+            phone.Do("tap 菜单");
+            phone.Do("tap 刊登");
+            phone.Do("tap 新刊登");
+            screen = phone.WaitFor("Alpha  今天");
+            Assert.Contains("toolbar: [eBay账号] [EUR]", screen);
+            Assert.Contains("Alpha  今天  昨天  前天\n数量  2  -  -\nSKU  2  -  -\n金额  15.00  -  -\n", screen);
+        }
+
+        [Fact]
+        public void AccountsAndSitesChosenOnOneReportNarrowTheOthersAndNoneChosenMeansAll()
+        {
+            using var phone = AnalysisData.SignedIn(server);
+            phone.Do("tap 菜单");
+            phone.Do("tap 刊登");
+            phone.Do("tap 新刊登");
+            phone.WaitFor("Gamma  今天");
+            phone.Do("tap eBay账号");
+            phone.Do("tap 全选");
+            phone.Do("tap Alpha");
+            phone.Do("tap eBay站点");
+            phone.Do("tap 全选");
+            phone.Do("tap 美国");
+            phone.Do("tap 确定");
+            var screen = phone.WaitFor("费用合计  0.15  -  -");
+            Assert.Contains("近三天新刊登最多的eBay账号\nAlpha: 1\n今天  昨天  前天\nAlpha  今天  昨天  前天\n数量  1  -  -\n", screen);
+            Assert.DoesNotContain("Beta", screen);
+            // the visit reports have no filter button of their own: they follow the shared choice
+            phone.Do("back");
+            phone.Do("back");
+            phone.Do("tap 访问");
+            phone.Do("tap 国家");
+            Assert.Contains("今天  昨天  前天  上周同日\n美国  5  -  4  -\n法国  -  -  -  1\n合计  5  -  4  1", phone.WaitFor("合计  5  -  4  1"));
+            phone.Do("back");
+            phone.Do("back");
+            phone.Do("tap 刊登");
+            phone.Do("tap 新刊登");
+            phone.Do("tap eBay账号");
+            phone.Do("tap Alpha");
+            phone.Do("tap eBay站点");
+            phone.Do("tap 美国");
+            phone.Do("tap 确定");
+            Assert.Contains("近三天新刊登最多的eBay账号\nAlpha: 2\nBeta: 1\nGamma: 1\n", phone.WaitFor("Gamma: 1"));
         }
     }
 }

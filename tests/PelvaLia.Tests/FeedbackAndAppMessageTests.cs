@@ -138,7 +138,8 @@ namespace PelvaLia.Tests
                 Assert.Contains("Scheduled maintenance", screen);
                 Assert.Equal(3, Search(own, "MobileMessage").Count);
                 phone.Do("tap 删除 #2");
-                screen = phone.Do("tap 删除");
+                phone.Do("tap 删除");
+                screen = phone.Screen();
                 Assert.DoesNotContain("Scheduled maintenance", screen);
                 Assert.Contains("Your trial ends soon", screen);
                 Assert.Contains("Welcome to the new version", screen);
@@ -147,7 +148,7 @@ namespace PelvaLia.Tests
         }
 
         [Fact]
-        public void AppMessagesLoadTenAtATime()
+        public void AppMessagesRefreshByPullingAndLoadTenAtATime()
         {
             var file = AccountTests.DataFile(d =>
             {
@@ -159,10 +160,14 @@ namespace PelvaLia.Tests
             using var phone = new PhoneProcess(own.Url);
             phone.SignIn();
             phone.Do("tap 消息");
+            phone.WaitFor("Your trial ends soon");
+            // Shown from the sign-in's prefetch, the list holds only its first page; a pull asks the server.
+            phone.Do("pull");
             var screen = phone.WaitFor("[Load More]");
             Assert.Equal(10, screen.Split('\n').Count(l => l.StartsWith("- ")));
             Assert.DoesNotContain("Welcome to the new version", screen);
-            screen = phone.Do("tap Load More");
+            phone.Do("tap Load More");
+            screen = phone.Screen();
             Assert.Equal(12, screen.Split('\n').Count(l => l.StartsWith("- ")));
             Assert.Contains("Welcome to the new version", screen);
             Assert.DoesNotContain("[Load More]", screen);

@@ -35,6 +35,26 @@ namespace PelvaLia.Tests
         }
 
         [Fact]
+        public void KindChosenInTheFilterSwitchesTheAccountSiteMatrixToEndedOrGtcListings()
+        {
+            using var phone = AnalysisData.SignedIn(server);
+            Open(phone, "eBay站点");
+            phone.WaitFor("Gamma  美国");
+            phone.Do("tap eBay账号");
+            phone.Do("tap 其他");
+            phone.Do("tap 结束刊登");
+            phone.Do("tap 确定");
+            var screen = phone.WaitFor("金额  50.00  50.00");
+            Assert.Contains("Beta  英国  合计\n数量  1  1\nSKU  1  1\n金额  50.00  50.00\n", screen);
+            Assert.DoesNotContain("Alpha", screen);
+            phone.Do("tap eBay账号");
+            phone.Do("tap 其他");
+            phone.Do("tap GTC");
+            phone.Do("tap 确定");
+            Assert.Contains("Alpha  美国  合计\n数量  1  1\nSKU  1  1\n金额  60.00  60.00\n", phone.WaitFor("金额  60.00  60.00"));
+        }
+
+        [Fact]
         public void LoadMoreAppendsTheNextFifteenAccounts()
         {
             using var shops = new ServerProcess(AnalysisData.Write(17));
@@ -75,6 +95,13 @@ namespace PelvaLia.Tests
             screen = phone.WaitFor("费用合计");
             Assert.Contains($"{AnalysisData.Day(0)}: 0\n{AnalysisData.Day(-1)}: 1\n{AnalysisData.Day(-2)}: 0\n", screen);
             Assert.Contains("数量  0  1  0  0\nFeeInsertion  0.00  0.65  0.00  0.00\n费用合计  0.00  0.65  0.00  0.00", screen);
+            phone.Do("tap eBay账号");
+            phone.Do("tap 全选");
+            phone.Do("tap Gamma");
+            phone.Do("tap 确定");
+            screen = phone.WaitFor("暂无数据");
+            Assert.Contains("暂无数据", screen);
+            Assert.DoesNotContain("费用合计", screen);
         }
     }
 }

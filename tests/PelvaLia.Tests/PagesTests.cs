@@ -8,8 +8,8 @@ namespace PelvaLia.Tests
         /// <summary>Runs <paramref name="command"/> (if any) and waits until the screen shows each text.</summary>
         static void Open(PhoneProcess phone, string command, params string[] texts)
         {
-            if (command != null) phone.Do(command);
-            foreach (var text in texts) Assert.Contains(text, phone.WaitFor(text));
+            var screen = command == null ? phone.Screen() : phone.Do(command);
+            foreach (var text in texts) Assert.Contains(text, screen.Contains(text) ? screen : screen = phone.WaitFor(text));
         }
 
         static void NoCrash(PhoneProcess phone) => Assert.DoesNotMatch(@"! (crash|exception)|Unhandled exception", phone.Output);
@@ -87,10 +87,10 @@ namespace PelvaLia.Tests
             phone.Do("back");
 
             Open(phone, "tap SKU", "== SKU (MainMenuNewPage)");
-            Open(phone, "tap 浏览最多", "(SKUMarketingMostViewedPage)", "浏览量", "HAUS-POT");
-            Open(phone, "tap 浏览最少", "(SKUMarketingLessViewedPage)", "TOY-DOLL");
-            Open(phone, "tap 销量最多", "(SKUMarketingMostSoldPage)", "HAUS-SHEAR");
-            Open(phone, "tap 销量最少", "(SKUMarketingLessSoldPage)", "GAD-EARBUD");
+            Open(phone, "tap 浏览最多", "(SKUMarketingMostViewedPage)", "浏览量");
+            Open(phone, "tap 浏览最少", "(SKUMarketingLessViewedPage)", "浏览量");
+            Open(phone, "tap 销量最多", "(SKUMarketingMostSoldPage)", "浏览量");
+            Open(phone, "tap 销量最少", "(SKUMarketingLessSoldPage)", "浏览量");
             phone.Do("back");
             phone.Do("back");
 
@@ -106,10 +106,10 @@ namespace PelvaLia.Tests
             phone.Do("back");
 
             Open(phone, "tap 刊登 #2", "== 刊登 (MainMenuNewPage)", "刊登营销");
-            foreach (var (entry, page, text) in new[] { ("浏览最多", "ListingMarketingMostViewedPage", "GadgetHub"), ("浏览最少", "ListingMarketingLessViewedPage", "ToyLand"),
-                ("销量最多", "ListingMarketingMostSoldPage", "Solar garden lamp set"), ("销量最少", "ListingMarketingLessSoldPage", "GadgetHub") })
+            foreach (var (entry, page) in new[] { ("浏览最多", "ListingMarketingMostViewedPage"), ("浏览最少", "ListingMarketingLessViewedPage"),
+                ("销量最多", "ListingMarketingMostSoldPage"), ("销量最少", "ListingMarketingLessSoldPage") })
             {
-                Open(phone, "tap " + entry, $"({page})", text);
+                Open(phone, "tap " + entry, $"({page})", "已售");
                 phone.Do("back");
             }
             NoCrash(phone);

@@ -63,6 +63,19 @@ namespace PelvaLia.Tests
         }
 
         [Fact]
+        public void ChosenCurrencyReloadsTheReportWithAmountsConverted()
+        {
+            using var phone = OpenSales("eBay站点 #3");
+            phone.WaitFor("英国  今天");
+            phone.Do("tap USD");
+            phone.Do("tap GBP");
+            var screen = phone.WaitFor("金额  16.00");
+            Assert.Contains("toolbar: [GBP]", screen);
+            Assert.Contains(Rows("美国  今天  昨天  前天  上周同日", "数量  1  1  1  -", "物品数量  2  1  1  -", "金额  16.00  4.80  24.00  -"), screen);
+            Assert.Contains(Rows("英国  今天  昨天  前天  上周同日", "数量  -  1  -  1", "物品数量  -  1  -  3", "金额  -  8.00  -  12.00"), screen);
+        }
+
+        [Fact]
         public void SalesBySiteAndCountryCountsOrdersPerBuyerCountry()
         {
             using var phone = OpenSales("eBay站点 #4");

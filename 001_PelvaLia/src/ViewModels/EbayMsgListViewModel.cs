@@ -402,7 +402,7 @@ namespace PelvaLia.ViewModels
             var closeStack = Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Where(page => page is ConfirmPage).FirstOrDefault();
             if (closeStack == null)
             {
-                var ebayMsgCustomEntity = obj as EbayMsgCustomEntity;
+                var ebayMsgCustomEntity = obj as EbayMsgCustomSimpleEntity;
                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new ConfirmPage(LocalResources["Confirm"] + " " + LocalResources["Delete"] + " eBay Msg ?", LocalResources["Delete"], "EbayMsgListDeleteConfirm", ebayMsgCustomEntity));
             }
         }

@@ -131,6 +131,7 @@ namespace Xamarin.Forms.Platform.Android
             foreach (var p in gone) p.SendDisappearing();
             foreach (var p in added)
             {
+                if (!Visible().Contains(p)) continue; // a container chose another current page while appearing
                 p.IsPlatformEnabled = true;
                 p.SendAppearing();
             }

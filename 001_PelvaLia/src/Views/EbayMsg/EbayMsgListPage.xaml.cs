@@ -93,7 +93,8 @@ namespace PelvaLia.Views.EbayMsg
             {
                 if (ebayMsgCustomEntityObject != null)
                 {
-                    EbayMsgCustomSimpleEntity ebayMsgCustomEntity = ebayMsgCustomEntityObject as EbayMsgCustomSimpleEntity;
+                    EbayMsgCustomSimpleEntity ebayMsgCustomEntity = ebayMsgCustomEntityObject as EbayMsgCustomSimpleEntity
+                        ?? viewModel.EbayMsgCustomCollection.FirstOrDefault(p => p.EbayMsgKey == (ebayMsgCustomEntityObject as EbayMsgCustomEntity)?.EbayMsgKey);
                     viewModel.DeleteEbayMsg(ebayMsgCustomEntity);
                 }
             });

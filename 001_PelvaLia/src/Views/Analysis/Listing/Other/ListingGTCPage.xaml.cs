@@ -31,6 +31,7 @@ namespace PelvaLia.Views.Analysis.Listing.Other
                 toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
                 hasInitialize = true;
             }
+            SubscribeEbayUserAndEbaySiteChange(RefreshDataFromAPIAsync);
             SubscribeCurrencyChange();
         }
 
