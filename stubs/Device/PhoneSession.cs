@@ -355,6 +355,7 @@ namespace DeviceHost
             }
             itemOf.Clear();
             var hits = Find(text, e => TextOf(e) ?? e.AutomationId ?? (e is Image im && (Tappable(im) || im.Source is UriImageSource) ? Source(im.Source) : e is ImageButton ib ? Source(ib.Source) : null));
+            if (hits.Count < n && WebPicture(text) is string picture) return picture;
             if (hits.Count < n) return $"nothing shows \"{text}\"" + (TopPopup() != null ? " in the popup" : "");
             var hit = hits[n - 1];
             for (Element e = hit; e != null && !(e is Page); e = e.Parent)
@@ -378,6 +379,20 @@ namespace DeviceHost
                 }
             }
             return $"\"{TextOf(hit) ?? text}\" is not tappable";
+        }
+
+        /// <summary>A picture in a web page whose click calls the app (invokeCSharpAction): the hybrid web view's bridge gets its address.</summary>
+        static string WebPicture(string text)
+        {
+            foreach (var wv in Roots().SelectMany(WalkWithItems).OfType<WebView>())
+            {
+                var bridge = wv.GetType().GetMethod("InvokeAction", new[] { typeof(string) });
+                var tags = System.Text.RegularExpressions.Regex.Matches((wv.Source as HtmlWebViewSource)?.Html ?? "", "<img[^>]*>").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value);
+                var src = tags.Where(t => t.Contains("invokeCSharpAction")).Select(t => System.Text.RegularExpressions.Regex.Match(t, "src=\"([^\"]*)\"").Groups[1].Value)
+                    .FirstOrDefault(u => u.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+                if (bridge != null && !string.IsNullOrEmpty(src)) { bridge.Invoke(wv, new object[] { src }); return "tapped picture " + src; }
+            }
+            return null;
         }
 
         static bool IsToggle(Element e) => e is Switch || e is CheckBox || e.GetType().GetProperty("IsOn") != null || e.GetType().GetProperty("IsChecked") != null;

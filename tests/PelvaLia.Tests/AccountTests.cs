@@ -118,7 +118,7 @@ namespace PelvaLia.Tests
             var eur = phone.WaitFor("[EUR]");
             Assert.Equal("EUR", phone.Preference("CurrentSelectedCurrencyKey"));
             decimal Amount(string screen) => decimal.Parse(Regex.Match(screen, @"订单金额\s+([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
-            Assert.Equal(Math.Round(Amount(usd) * 0.92m, 1), Math.Round(Amount(eur), 1));
+            Assert.InRange(Amount(eur), Amount(usd) * 0.92m - 0.01m, Amount(usd) * 0.92m + 0.01m);
         }
 
         [Fact]
@@ -197,6 +197,10 @@ namespace PelvaLia.Tests
             Assert.Contains("! install: content://", output);
             var apk = Directory.GetFiles(Path.Combine(phone.DataDir, "external"), "*.apk", SearchOption.AllDirectories).Single();
             Assert.Equal("PelvaLia 2.1.0 package", File.ReadAllText(apk));
+            // Once downloaded, the package is installed again without the server.
+            newer.Dispose();
+            phone.Do("tap 发现新版本");
+            Assert.Contains("! install: content://", phone.Do("tap 立即更新"));
         }
 
         [Fact]

@@ -71,6 +71,9 @@ namespace PelvaLia.Tests
             public void Dispose() => Server.Dispose();
         }
 
+        /// <summary>Waits until the screen shows <paramref name="text"/> (reports load asynchronously) and asserts it.</summary>
+        public static void Shows(PhoneProcess phone, string text) => Assert.Contains(text, phone.WaitFor(text));
+
         /// <summary>A signed-in phone in UTC.</summary>
         public static PhoneProcess SignedIn(ServerProcess server)
         {
@@ -90,14 +93,13 @@ namespace PelvaLia.Tests
         public void DashboardShowsTheDaysOrdersListingsFeesAndSites()
         {
             using var phone = AnalysisData.SignedIn(server);
-            var screen = phone.WaitFor("费用合计  1.40  0.35  0.45");
-            Assert.Contains("新刊登\n今天  昨天  前天\n数量  2  1  1\nSKU  2  1  1\n金额  30.00  30.00  40.00\nFeeInsertion  0.40  0.35  0.45\nFeeSubtitle  1.00  -  -\n费用合计  1.40  0.35  0.45", screen);
-            Assert.Contains("结束刊登\n今天  昨天  前天\n数量  1  -  -\nSKU  1  -  -\n金额  50.00  -  -\nFeeInsertion  0.55  -  -\n费用合计  0.55  -  -", screen);
-            Assert.Contains("美国  3  -  2  1\n英国  1  1  -  -\n德国  1  -  1  -", screen);
+            AnalysisData.Shows(phone, "新刊登\n今天  昨天  前天\n数量  2  1  1\nSKU  2  1  1\n金额  30.00  30.00  40.00\nFeeInsertion  0.40  0.35  0.45\nFeeSubtitle  1.00  -  -\n费用合计  1.40  0.35  0.45");
+            AnalysisData.Shows(phone, "结束刊登\n今天  昨天  前天\n数量  1  -  -\nSKU  1  -  -\n金额  50.00  -  -\nFeeInsertion  0.55  -  -\n费用合计  0.55  -  -");
+            AnalysisData.Shows(phone, "美国  3  -  2  1\n英国  1  1  -  -\n德国  1  -  1  -");
             // yesterday against the day before: the growth rate, 100% when the day before had none
-            Assert.Contains("新订单  1  1  0.00%  1", screen);
-            Assert.Contains("订单金额  50.00  100.00  150.00%  40.00", screen);
-            Assert.Contains("已付款订单  1  1  100%  -", screen);
+            AnalysisData.Shows(phone, "新订单  1  1  0.00%  1");
+            AnalysisData.Shows(phone, "订单金额  50.00  100.00  150.00%  40.00");
+            AnalysisData.Shows(phone, "已付款订单  1  1  100%  -");
         }
         [Fact]
         public void AccountChosenOnTheDashboardNarrowsIt()
@@ -106,15 +108,14 @@ namespace PelvaLia.Tests
             phone.WaitFor("费用合计  1.40  0.35  0.45");
             Assert.Contains("- Gamma", phone.Do("tap All"));
             phone.Do("tap Beta");
-            var screen = phone.WaitFor("费用合计  -  0.35  -");
-            Assert.Contains("toolbar: [Beta] [USD]", screen);
-            Assert.Contains("新刊登\n今天  昨天  前天\n数量  -  1  -\nSKU  -  1  -\n金额  -  30.00  -\n", screen);
-            Assert.Contains("结束刊登\n今天  昨天  前天\n数量  1  -  -\n", screen);
-            Assert.Contains("eBay站点  刊登  拍卖  一口价  多属性\n美国  1  -  -  1\neBay消息", screen);
-            Assert.Contains("新订单  -  1", screen);
+            AnalysisData.Shows(phone, "toolbar: [Beta] [USD]");
+            AnalysisData.Shows(phone, "新刊登\n今天  昨天  前天\n数量  -  1  -\nSKU  -  1  -\n金额  -  30.00  -\n");
+            AnalysisData.Shows(phone, "结束刊登\n今天  昨天  前天\n数量  1  -  -\n");
+            AnalysisData.Shows(phone, "eBay站点  刊登  拍卖  一口价  多属性\n美国  1  -  -  1\neBay消息");
+            AnalysisData.Shows(phone, "新订单  -  1");
             phone.Do("tap Beta");
             phone.Do("tap All");
-            Assert.Contains("toolbar: [All] [USD]", phone.WaitFor("费用合计  1.40  0.35  0.45"));
+            AnalysisData.Shows(phone, "toolbar: [All] [USD]");
         }
 
         [Fact]
@@ -124,16 +125,14 @@ namespace PelvaLia.Tests
             phone.WaitFor("费用合计  1.40  0.35  0.45");
             Assert.Contains("- EUR", phone.Do("tap USD"));
             phone.Do("tap EUR");
-            var screen = phone.WaitFor("费用合计  0.70  0.18  0.23");
-            Assert.Contains("toolbar: [All] [EUR]", screen);
-            Assert.Contains("金额  15.00  15.00  20.00\n", screen);
-            Assert.Contains("订单金额  25.00  50.00", screen);
+            AnalysisData.Shows(phone, "toolbar: [All] [EUR]");
+            AnalysisData.Shows(phone, "金额  15.00  15.00  20.00\nFeeInsertion  0.20  0.18  0.23\nFeeSubtitle  0.50  -  -\n费用合计  0.70  0.18  0.23");
+            AnalysisData.Shows(phone, "订单金额  25.00  50.00");
             phone.Do("tap 菜单");
             phone.Do("tap 刊登");
             phone.Do("tap 新刊登");
-            screen = phone.WaitFor("Alpha  今天");
-            Assert.Contains("toolbar: [eBay账号] [EUR]", screen);
-            Assert.Contains("Alpha  今天  昨天  前天\n数量  2  -  -\nSKU  2  -  -\n金额  15.00  -  -\n", screen);
+            AnalysisData.Shows(phone, "toolbar: [eBay账号] [EUR]");
+            AnalysisData.Shows(phone, "Alpha  今天  昨天  前天\n数量  2  -  -\nSKU  2  -  -\n金额  15.00  -  -\n");
         }
 
         [Fact]
@@ -152,14 +151,14 @@ namespace PelvaLia.Tests
             phone.Do("tap 美国");
             phone.Do("tap 确定");
             var screen = phone.WaitFor("费用合计  0.15  -  -");
-            Assert.Contains("近三天新刊登最多的eBay账号\nAlpha: 1\n今天  昨天  前天\nAlpha  今天  昨天  前天\n数量  1  -  -\n", screen);
+            AnalysisData.Shows(phone, "近三天新刊登最多的eBay账号\nAlpha: 1\n今天  昨天  前天\nAlpha  今天  昨天  前天\n数量  1  -  -\n");
             Assert.DoesNotContain("Beta", screen);
             // the visit reports have no filter button of their own: they follow the shared choice
             phone.Do("back");
             phone.Do("back");
             phone.Do("tap 访问");
             phone.Do("tap 国家");
-            Assert.Contains("今天  昨天  前天  上周同日\n美国  5  -  4  -\n法国  -  -  -  1\n合计  5  -  4  1", phone.WaitFor("合计  5  -  4  1"));
+            AnalysisData.Shows(phone, "今天  昨天  前天  上周同日\n美国  5  -  4  -\n法国  -  -  -  1\n合计  5  -  4  1");
             phone.Do("back");
             phone.Do("back");
             phone.Do("tap 刊登");
@@ -169,7 +168,7 @@ namespace PelvaLia.Tests
             phone.Do("tap eBay站点");
             phone.Do("tap 美国");
             phone.Do("tap 确定");
-            Assert.Contains("近三天新刊登最多的eBay账号\nAlpha: 2\nBeta: 1\nGamma: 1\n", phone.WaitFor("Gamma: 1"));
+            AnalysisData.Shows(phone, "近三天新刊登最多的eBay账号\nAlpha: 2\nBeta: 1\nGamma: 1\n");
         }
     }
 }

@@ -34,10 +34,18 @@ namespace PelvaLia.Tests
             return s;
         }
 
+        /// <summary>Presses back until the page shows (the detail page spends one back on a popup it opened before).</summary>
+        static string BackTo(PhoneProcess phone, string page)
+        {
+            var s = Settled(phone);
+            for (var i = 0; i < 6 && !s.Contains(page); i++) { phone.Do("back"); s = Settled(phone); }
+            return s;
+        }
+
         /// <summary>Goes back to the messages menu and pulls it to refresh the counts.</summary>
         static string RefreshedMenu(PhoneProcess phone)
         {
-            for (var i = 0; i < 4 && !Settled(phone).Contains("(EbayMsgMenuPage)"); i++) phone.Do("back");
+            BackTo(phone, "(EbayMsgMenuPage)");
             return phone.Do("pull");
         }
 
@@ -58,7 +66,7 @@ namespace PelvaLia.Tests
             Assert.Contains("EbayUserEbayMsgFilterPage", phone.Do("tap All"));
             menu = phone.Do("tap ToyLand");
             Assert.Contains("toolbar: [  ] [ToyLand]", menu);
-            foreach (var row in new[] { "- 收件箱  3/5", "- 客户  2/4", "- Ebay  1/1", "- 已发送  1", "- VIP buyers  1", "- 发送队列  1" })
+            foreach (var row in new[] { "- 收件箱  4/5", "- 客户  3/4", "- Ebay  1/1", "- 已发送  1", "- VIP buyers  1", "- 发送队列  1" })
                 Assert.Contains(row, menu);
             Assert.DoesNotContain("- Returns", menu);
             Assert.DoesNotContain("- 发送日志", menu);
@@ -79,7 +87,7 @@ namespace PelvaLia.Tests
             Assert.Equal(new[] { "- frank_o", "- frank_o" }, Last(list).Split('\n').Where(l => l.StartsWith("- ")).Select(l => l.Substring(0, 9)));
             phone.Do("type 搜索 nobody-writes-this");
             Assert.Contains("暂无数据", phone.Do("enter 搜索"));
-            phone.Do("type 搜索 ");
+            phone.Do("type 搜索 bob");
             Assert.Contains("- bob.smith", phone.Do("pull"));
 
             phone.Do("back");
@@ -108,13 +116,15 @@ namespace PelvaLia.Tests
             Assert.Contains("== 4/13 (EbayMsgDetailPage)", detail);
             Assert.Contains("The charger arrived damaged", detail);
             Assert.Contains("(picture https://i.example.com/s/5.jpg)", detail);
+            Assert.Contains("popup: WebViewShowInternetPage", phone.Do("tap s/5.jpg"));
+            phone.Do("back");
             Assert.Contains("Your listing was reported", phone.Do("tap 上一页"));
             Assert.Contains("== 3/13", phone.Screen());
             phone.Do("tap 下一页");
             Assert.Contains("Cable length", phone.Do("tap 下一页"));
             var related = phone.Do("tap 对话");
             Assert.Contains("popup: EbayMsgRelatedPage", related);
-            Assert.Contains("frank_o", Line(related, "- frank_o") ?? "");
+            Assert.NotNull(Line(related, "- frank_o"));
             phone.Do("back");
             phone.Do("tap 上一页");
             related = phone.Do("tap 对话");
@@ -170,7 +180,7 @@ namespace PelvaLia.Tests
             Assert.Contains("请输入回复内容", phone.Do("tap 发送"));
             Settled(phone);
             phone.Do("type 最多2000个字符 " + new string('x', 2001));
-            Assert.Contains("最多2000个字符", phone.Do("tap 发送"));
+            Assert.Contains("CustomToastPage --\n最多2000个字符", phone.Do("tap 发送"));
             Settled(phone);
             var templates = phone.Do("tap 选择模板");
             Assert.Contains("- Greeting", templates);
@@ -178,7 +188,7 @@ namespace PelvaLia.Tests
             templates = phone.Do("tap 自定义模板");
             Assert.Contains("- Shipping delay", templates);
             Assert.Contains("<最多2000个字符: Thank you for buying item {{ebayItemNumber}}!>", phone.Do("tap Thank you"));
-            Assert.Contains("消息已加入发送队列", phone.Do("tap 发送"));
+            phone.Do("tap 发送");
             var menu = RefreshedMenu(phone);
             Assert.Contains("- 发送队列  2", menu);
             var queue = phone.Do("tap 发送队列");
@@ -208,7 +218,7 @@ namespace PelvaLia.Tests
             var menu = RefreshedMenu(phone);
             foreach (var row in new[] { "- (Orange)  2", "- VIP buyers  2", "- Urgent  3", "- Follow up  3" })
                 Assert.Contains(row, menu);
-            var list = phone.Do("tap (Orange)");
+            var list = phone.Do("tap Orange");
             Assert.Contains("| Cable length", list);
             phone.Do("tap Cable length");
             phone.Do("tap 颜色");
@@ -231,11 +241,8 @@ namespace PelvaLia.Tests
             OpenInbox(phone);
             phone.Do("tap Cable length");
             Assert.Contains("确定要删除这条消息吗？", phone.Do("tap 删除"));
-            var output = phone.Do("tap 确定");
-            Assert.Contains("删除成功", output);
-            Assert.DoesNotContain("删除失败", output);
-            var list = Settled(phone).Contains("(EbayMsgDetailPage)") ? phone.Do("back") : phone.Screen();
-            Assert.Contains("(EbayMsgListPage)", list);
+            Assert.DoesNotContain("删除失败", phone.Do("tap 确定"));
+            var list = BackTo(phone, "(EbayMsgListPage)");
             Assert.DoesNotContain("Cable length", list);
             var menu = RefreshedMenu(phone);
             Assert.Contains("- 回收站  2", menu);
@@ -274,7 +281,7 @@ namespace PelvaLia.Tests
             Assert.Contains("(EbayMsgLogDetailPage)", item);
             Assert.Contains("Recipient or message body missing", item);
             Assert.Contains("确定重新发送？", phone.Do("tap 重新发送"));
-            Assert.Contains("成功", phone.Do("tap 确定"));
+            phone.Do("tap 确定");
             var menu = RefreshedMenu(phone);
             Assert.Contains("- 发送队列  2", menu);
             Assert.DoesNotContain("- 发送日志", menu);

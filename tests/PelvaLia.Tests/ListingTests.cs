@@ -20,18 +20,16 @@ namespace PelvaLia.Tests
         {
             using var phone = AnalysisData.SignedIn(server);
             Open(phone, "新刊登");
-            Assert.Contains("近三天新刊登最多的eBay账号\nAlpha: 2\nBeta: 1\nGamma: 1\n", phone.WaitFor("Gamma  今天"));
-            var screen = phone.Screen();
-            Assert.Contains("Alpha  今天  昨天  前天\n数量  2  -  -\nSKU  2  -  -\n金额  30.00  -  -\nFeeInsertion  0.40  -  -\nFeeSubtitle  1.00  -  -\n费用合计  1.40  -  -\nBeta  今天  昨天  前天\n数量  -  1  -", screen);
-            Assert.Contains("合计  今天  昨天  前天\n数量  2  1  1\nSKU  2  1  1\n金额  30.00  30.00  40.00\n", screen);
-            Assert.DoesNotContain("[点击加载更多]", screen);
+            AnalysisData.Shows(phone, "近三天新刊登最多的eBay账号\nAlpha: 2\nBeta: 1\nGamma: 1\n");
+            AnalysisData.Shows(phone, "Alpha  今天  昨天  前天\n数量  2  -  -\nSKU  2  -  -\n金额  30.00  -  -\nFeeInsertion  0.40  -  -\nFeeSubtitle  1.00  -  -\n费用合计  1.40  -  -\nBeta  今天  昨天  前天\n数量  -  1  -");
+            AnalysisData.Shows(phone, "合计  今天  昨天  前天\n数量  2  1  1\nSKU  2  1  1\n金额  30.00  30.00  40.00\n");
+            Assert.DoesNotContain("[点击加载更多]", phone.Screen());
             phone.Do("tap 结束刊登");
-            Assert.Contains("近三天结束刊登最多的eBay账号\nBeta: 1\n今天  昨天  前天\nBeta  今天  昨天  前天\n数量  1  -  -\nSKU  1  -  -\n金额  50.00  -  -", phone.WaitFor("Beta  今天"));
+            AnalysisData.Shows(phone, "近三天结束刊登最多的eBay账号\nBeta: 1\n今天  昨天  前天\nBeta  今天  昨天  前天\n数量  1  -  -\nSKU  1  -  -\n金额  50.00  -  -");
             phone.Do("tap eBay站点");
-            Assert.Contains("Alpha  美国  英国  德国  合计\n数量  1  1  0  2\nSKU  1  1  0  2\n金额  10.00  20.00  0.00  30.00\n刊登费  0.15  0.25  0.00  0.40\n副标题费  0.00  1.00  0.00  1.00\n费用合计  0.15  1.25  0.00  1.40",
-                phone.WaitFor("Alpha  美国"));
+            AnalysisData.Shows(phone, "Alpha  美国  英国  德国  合计\n数量  1  1  0  2\nSKU  1  1  0  2\n金额  10.00  20.00  0.00  30.00\n刊登费  0.15  0.25  0.00  0.40\n副标题费  0.00  1.00  0.00  1.00\n费用合计  0.15  1.25  0.00  1.40");
             phone.Do("tap SKU");
-            Assert.Contains("A  1  1  0  2\nB  1  0  0  1\nC  0  0  1  1\n合计  2  1  1  4", phone.WaitFor("合计  2  1  1  4"));
+            AnalysisData.Shows(phone, "A  1  1  0  2\nB  1  0  0  1\nC  0  0  1  1\n合计  2  1  1  4");
         }
 
         [Fact]
@@ -45,13 +43,13 @@ namespace PelvaLia.Tests
             phone.Do("tap 结束刊登");
             phone.Do("tap 确定");
             var screen = phone.WaitFor("金额  50.00  50.00");
-            Assert.Contains("Beta  英国  合计\n数量  1  1\nSKU  1  1\n金额  50.00  50.00\n", screen);
+            AnalysisData.Shows(phone, "Beta  英国  合计\n数量  1  1\nSKU  1  1\n金额  50.00  50.00\n");
             Assert.DoesNotContain("Alpha", screen);
             phone.Do("tap eBay账号");
             phone.Do("tap 其他");
             phone.Do("tap GTC");
             phone.Do("tap 确定");
-            Assert.Contains("Alpha  美国  合计\n数量  1  1\nSKU  1  1\n金额  60.00  60.00\n", phone.WaitFor("金额  60.00  60.00"));
+            AnalysisData.Shows(phone, "Alpha  美国  合计\n数量  1  1\nSKU  1  1\n金额  60.00  60.00\n");
         }
 
         [Fact]
@@ -60,13 +58,13 @@ namespace PelvaLia.Tests
             using var shops = new ServerProcess(AnalysisData.Write(17));
             using var phone = AnalysisData.SignedIn(shops);
             Open(phone, "新刊登");
-            var screen = phone.WaitFor("[点击加载更多]");
-            Assert.Contains("Shop12  今天", screen);
+            var screen = phone.WaitFor("Shop12  今天");
+            AnalysisData.Shows(phone, "[点击加载更多]");
             Assert.DoesNotContain("Shop13", screen.Substring(screen.IndexOf("今天  昨天  前天")));
-            Assert.Contains("合计  今天  昨天  前天\n数量  19  1  1\n", screen);
+            AnalysisData.Shows(phone, "合计  今天  昨天  前天\n数量  19  1  1\n");
             phone.Do("tap 点击加载更多");
             screen = phone.WaitFor("Shop17  今天");
-            Assert.Contains("Shop13  今天  昨天  前天\n数量  1  -  -\nSKU  1  -  -\n金额  5.00  -  -\nFeeInsertion  0.10  -  -\n费用合计  0.10  -  -\nShop14  今天", screen);
+            AnalysisData.Shows(phone, "Shop13  今天  昨天  前天\n数量  1  -  -\nSKU  1  -  -\n金额  5.00  -  -\nFeeInsertion  0.10  -  -\n费用合计  0.10  -  -\nShop14  今天");
             Assert.DoesNotContain("[点击加载更多]", screen);
         }
 
@@ -75,12 +73,11 @@ namespace PelvaLia.Tests
         {
             using var phone = AnalysisData.SignedIn(server);
             Open(phone, "新刊登 #2");
-            Assert.Contains("近三天新刊登最多的eBay站点\n美国: 2\n英国: 1\n德国: 1\n今天  昨天  前天\n美国  今天  昨天  前天\n数量  1  1  -\nSKU  1  1  -\n金额  10.00  30.00  -\n",
-                phone.WaitFor("德国  今天"));
+            AnalysisData.Shows(phone, "近三天新刊登最多的eBay站点\n美国: 2\n英国: 1\n德国: 1\n今天  昨天  前天\n美国  今天  昨天  前天\n数量  1  1  -\nSKU  1  1  -\n金额  10.00  30.00  -\n");
             phone.Do("tap 结束刊登");
-            Assert.Contains("近三天结束刊登最多的eBay站点\n英国: 1\n", phone.WaitFor("英国  今天"));
+            AnalysisData.Shows(phone, "近三天结束刊登最多的eBay站点\n英国: 1\n");
             phone.Do("tap SKU");
-            Assert.Contains("A  2  0  0  2\nB  0  1  0  1\nC  0  0  1  1\n合计  2  1  1  4", phone.WaitFor("合计  2  1  1  4"));
+            AnalysisData.Shows(phone, "A  2  0  0  2\nB  0  1  0  1\nC  0  0  1  1\n合计  2  1  1  4");
         }
 
         [Fact]
@@ -88,18 +85,16 @@ namespace PelvaLia.Tests
         {
             using var phone = AnalysisData.SignedIn(server);
             Open(phone, "刊登类型");
-            var screen = phone.WaitFor("结束刊登\n");
-            Assert.Contains("一口价: 50%\n拍卖: 25%\n多属性: 25%\n一口价: 100%\n新刊登\n", screen);
-            Assert.Contains("一口价  今天  昨天  前天\n数量  1  -  1\nSKU  1  -  1\n金额  10.00  -  40.00\n", screen);
+            AnalysisData.Shows(phone, "一口价: 50%\n拍卖: 25%\n多属性: 25%\n一口价: 100%\n新刊登\n");
+            AnalysisData.Shows(phone, "一口价  今天  昨天  前天\n数量  1  -  1\nSKU  1  -  1\n金额  10.00  -  40.00\n");
             phone.Do("tap GTC");
-            screen = phone.WaitFor("费用合计");
-            Assert.Contains($"{AnalysisData.Day(0)}: 0\n{AnalysisData.Day(-1)}: 1\n{AnalysisData.Day(-2)}: 0\n", screen);
-            Assert.Contains("数量  0  1  0  0\nFeeInsertion  0.00  0.65  0.00  0.00\n费用合计  0.00  0.65  0.00  0.00", screen);
+            AnalysisData.Shows(phone, $"{AnalysisData.Day(0)}: 0\n{AnalysisData.Day(-1)}: 1\n{AnalysisData.Day(-2)}: 0\n");
+            AnalysisData.Shows(phone, "数量  0  1  0  0\nFeeInsertion  0.00  0.65  0.00  0.00\n费用合计  0.00  0.65  0.00  0.00");
             phone.Do("tap eBay账号");
             phone.Do("tap 全选");
             phone.Do("tap Gamma");
             phone.Do("tap 确定");
-            screen = phone.WaitFor("暂无数据");
+            var screen = phone.WaitFor("暂无数据");
             Assert.Contains("暂无数据", screen);
             Assert.DoesNotContain("费用合计", screen);
         }

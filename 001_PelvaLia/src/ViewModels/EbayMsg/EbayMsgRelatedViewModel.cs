@@ -54,8 +54,8 @@ namespace PelvaLia.ViewModels.EbayMsg
 
         public override async void InitializeAsync()
         {
-            var expirationTime = await CacheHelper.GetAsync<DateTime>(this.GetType().Name, true);
-            if (DateTime.UtcNow >= expirationTime)
+            var expirationTime = await CacheHelper.GetAsync<DateTime>(this.GetType().Name + this.ebayBuyerID + this.ebayItemID, true);
+            if (DateTime.Now >= expirationTime)
             {
                 await RefreshDataFromAPIAsync();
                 return;
@@ -143,7 +143,7 @@ namespace PelvaLia.ViewModels.EbayMsg
             finally
             {
                 await CacheHelper.SetAsync(
-                    $"{this.GetType().Name}",
+                    $"{this.GetType().Name}{this.ebayBuyerID}{this.ebayItemID}",
                     DateTime.Now.AddMinutes(5),
                     DateTime.Now.AddMinutes(5),
                     true);
