@@ -112,12 +112,18 @@ namespace PelvaLia.Tests
             using var server = new ServerProcess();
             using var phone = new PhoneProcess(server.Url);
             OpenInbox(phone);
-            var detail = phone.Do("tap Return request");
+            phone.Do("tap Return request");
+            BackTo(phone, "(EbayMsgListPage)");
+            var detail = phone.Do("tap Return request"); // read now: the list's copy keeps its place
             Assert.Contains("== 4/13 (EbayMsgDetailPage)", detail);
             Assert.Contains("The charger arrived damaged", detail);
             Assert.Contains("(picture https://i.example.com/s/5.jpg)", detail);
             Assert.Contains("popup: WebViewShowInternetPage", phone.Do("tap s/5.jpg"));
             phone.Do("back");
+            var next = phone.Do("tap 下一页");
+            Assert.Contains("== 5/13", next);
+            Assert.Contains("Cable length", next);
+            phone.Do("tap 上一页");
             Assert.Contains("Your listing was reported", phone.Do("tap 上一页"));
             Assert.Contains("== 3/13", phone.Screen());
             phone.Do("tap 下一页");

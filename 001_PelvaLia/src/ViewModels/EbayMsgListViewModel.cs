@@ -387,7 +387,9 @@ namespace PelvaLia.ViewModels
                     var itemToBeUpdate = this.EbayMsgCustomCollection.Where(p => p.EbayMsgKey == ebayMsgCustomEntity.EbayMsgKey).FirstOrDefault();
                     int itemIndex = this.EbayMsgCustomCollection.IndexOf(itemToBeUpdate);
                     this.EbayMsgCustomCollection.Remove(itemToBeUpdate);
-                    this.EbayMsgCustomCollection.Insert(itemIndex, EbayMsgService.ConvertToEbayMsgCustomSimpleEntity(ebayMsgCustomEntity));
+                    var updatedItem = EbayMsgService.ConvertToEbayMsgCustomSimpleEntity(ebayMsgCustomEntity);
+                    updatedItem.Index = itemToBeUpdate.Index;
+                    this.EbayMsgCustomCollection.Insert(itemIndex, updatedItem);
                 }
                 catch (Exception ex)
                 {
