@@ -9,15 +9,10 @@ using Xunit;
 namespace PelvaLia.Tests
 {
     /// <summary>The main page's tabs, the account tab, settings and the version update.</summary>
-    public class AccountTests : IClassFixture<AccountTests.Backend>
+    public class AccountTests : IClassFixture<ShippedDataServer>
     {
-        public sealed class Backend : IDisposable
-        {
-            public ServerProcess Server { get; } = new ServerProcess();
-            public void Dispose() => Server.Dispose();
-        }
         readonly ServerProcess server;
-        public AccountTests(Backend backend) => server = backend.Server;
+        public AccountTests(ShippedDataServer backend) => server = backend.Server;
 
         /// <summary>The shipped data changed by <paramref name="change"/>, written to a new file.</summary>
         internal static string DataFile(Action<JsonNode> change)

@@ -6,15 +6,10 @@ using Xunit;
 namespace PelvaLia.Tests
 {
     /// <summary>eBay buyer messages (shipped data: accounts ToyLand, GadgetHub, HausGarten): menu, lists, reading, actions, reply, send queue and log.</summary>
-    public class EbayMsgTests : IClassFixture<EbayMsgTests.Backend>
+    public class EbayMsgTests : IClassFixture<ShippedDataServer>
     {
-        public sealed class Backend : System.IDisposable
-        {
-            public ServerProcess Server { get; } = new ServerProcess();
-            public void Dispose() => Server.Dispose();
-        }
         readonly ServerProcess shared;
-        public EbayMsgTests(Backend backend) => shared = backend.Server;
+        public EbayMsgTests(ShippedDataServer backend) => shared = backend.Server;
 
         /// <summary>Signs in and opens Menu → eBay messages (the inbox list).</summary>
         static string OpenInbox(PhoneProcess phone)

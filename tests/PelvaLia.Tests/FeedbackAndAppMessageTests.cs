@@ -8,15 +8,10 @@ using Xunit;
 namespace PelvaLia.Tests
 {
     /// <summary>Feedback (my comments and their replies, sending one) and the app's own messages (list, read, hide).</summary>
-    public class FeedbackAndAppMessageTests : IClassFixture<FeedbackAndAppMessageTests.Backend>
+    public class FeedbackAndAppMessageTests : IClassFixture<ShippedDataServer>
     {
-        public sealed class Backend : IDisposable
-        {
-            public ServerProcess Server { get; } = new ServerProcess();
-            public void Dispose() => Server.Dispose();
-        }
         readonly ServerProcess server;
-        public FeedbackAndAppMessageTests(Backend backend) => server = backend.Server;
+        public FeedbackAndAppMessageTests(ShippedDataServer backend) => server = backend.Server;
 
         /// <summary>What the server lists for demo now: comments, or app messages (their page's rows).</summary>
         static JsonArray Search(ServerProcess server, string what)

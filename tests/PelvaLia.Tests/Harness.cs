@@ -67,6 +67,13 @@ namespace PelvaLia.Tests
         }
     }
 
+    /// <summary>A server on the shipped data, one per test class that uses it as its fixture.</summary>
+    public sealed class ShippedDataServer : IDisposable
+    {
+        public ServerProcess Server { get; } = new ServerProcess();
+        public void Dispose() => Server.Dispose();
+    }
+
     /// <summary>The backend stand-in: `Server --urls http://127.0.0.1:PORT [--data FILE]`.</summary>
     public sealed class ServerProcess : Program
     {

@@ -4,15 +4,10 @@ using Xunit;
 namespace PelvaLia.Tests
 {
     /// <summary>The first start: privacy consent, terms, leaving, the login page and its language.</summary>
-    public class StartTests : IClassFixture<StartTests.Backend>
+    public class StartTests : IClassFixture<ShippedDataServer>
     {
-        public sealed class Backend : System.IDisposable
-        {
-            public ServerProcess Server { get; } = new ServerProcess();
-            public void Dispose() => Server.Dispose();
-        }
         readonly ServerProcess server;
-        public StartTests(Backend backend) => server = backend.Server;
+        public StartTests(ShippedDataServer backend) => server = backend.Server;
 
         [Fact]
         public void FirstStartShowsConsentWhoseLinkShowsTheTerms()
