@@ -40,7 +40,9 @@ namespace PelvaLia.ViewModels.Analysis.Listing.Other
                 string gtcTableCountCacheKey = EncryptHelper.GetMD5(JsonConvert.SerializeObject(GetEbayListingGTCTableCountParam()));
                 var gtcTableCountResult = await CacheHelper.GetOrSetAsync(gtcTableCountBaseCacheKey + gtcTableCountCacheKey, async () =>
                 {
-                    var data = await OnLineAnalysisService.GetEbayListingGTCTableCount(GetEbayListingGTCTableCountParam());
+                    var param = GetEbayListingGTCTableCountParam();
+                    param.NowTime = DateTime.Now;
+                    var data = await OnLineAnalysisService.GetEbayListingGTCTableCount(param);
                     return CheckResultData(data);
                 }, DateTime.Now.AddMinutes(120));
             }
