@@ -224,6 +224,7 @@ namespace PelvaLia.Controls
 
 
                 dataGrid.ItemsSource = generalTableCount.Data;
+                dataGrid.IsBusy = false;
 
                 stackLayout.Children.Clear();
 
