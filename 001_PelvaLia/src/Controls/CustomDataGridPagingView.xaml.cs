@@ -451,6 +451,7 @@ namespace PelvaLia.Controls
                 }
 
                 sfDataGrid.ItemsSource = mobileGeneralTableCountListEntity.Data;
+                sfDataGrid.IsBusy = false;
 
                 stackLayout.Children.Clear();
                 stackLayout.Children.Add(sfDataGrid);
