@@ -362,6 +362,7 @@ namespace PelvaLia.Controls
                 }
 
                 dataGrid.ItemsSource = t.Data;
+                dataGrid.IsBusy = false;
                 stackLayout.Children.Clear();
                 stackLayout.Children.Add(dataGrid);
             }
