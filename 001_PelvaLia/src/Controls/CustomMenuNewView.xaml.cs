@@ -145,7 +145,7 @@ namespace PelvaLia.Controls
                     menuView.MenuHolder.Children.Add(menuGroupItemHolder);
                     // This runs once per group, against that group's own item count rather than
                     // the total.
-                    if (menuView.SelectedMenuItemIndex > menuItemCount)
+                    if (menuView.SelectedMenuItemIndex >= menuItemCount)
                     {
                         menuView.SelectedMenuItemIndex = 0;
                     }
