@@ -78,6 +78,7 @@ namespace PelvaLia.Controls
 
             TabButtonText = tabButtonText;
             TabIndex = tabIndex;
+            TabButtonIndex = tabIndex;
             PrimaryColor = primaryColor;
             SecondaryColor = secondaryColor;
             TitleFontSize = titleFontSize;
@@ -99,9 +100,9 @@ namespace PelvaLia.Controls
         private void SetUpColorScheme()
         {
             TabButtonView.FontSize = TitleFontSize;
-            TabButtonView.BackgroundColor = Color.White;
-            HorizontalIndicator.Color = Color.Red;
-            TabButtonView.TextColor = Color.Black;
+            TabButtonView.BackgroundColor = SecondaryColor;
+            HorizontalIndicator.Color = PrimaryColor;
+            TabButtonView.TextColor = TitleFontColor;
         }
 
         /// <summary>
@@ -120,9 +121,9 @@ namespace PelvaLia.Controls
         /// </summary>
         private void SetSelectedTabState()
         {
-            TabButtonView.BackgroundColor = Color.White;
+            TabButtonView.BackgroundColor = SecondaryColor;
             HorizontalIndicator.IsVisible = true;
-            TabButtonView.TextColor = Color.Black;
+            TabButtonView.TextColor = TitleFontColor;
             TabButtonView.FontAttributes = FontAttributes.Bold;
         }
 
@@ -132,9 +133,9 @@ namespace PelvaLia.Controls
         private void SetUnselectedTabState()
         {
             HorizontalIndicator.IsVisible = false;
-            TabButtonView.TextColor = Color.Black;
+            TabButtonView.TextColor = TitleFontColor;
             TabButtonView.FontAttributes = FontAttributes.None;
-            TabButtonView.BackgroundColor = Color.White;
+            TabButtonView.BackgroundColor = SecondaryColor;
         }
 
         /// <summary>
