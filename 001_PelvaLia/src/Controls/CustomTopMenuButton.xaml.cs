@@ -78,6 +78,7 @@ namespace PelvaLia.Controls
 
             TabButtonText = tabButtonText;
             TabIndex = tabIndex;
+            TabButtonIndex = tabIndex;
             PrimaryColor = primaryColor;
             SecondaryColor = secondaryColor;
             TitleFontSize = titleFontSize;
@@ -101,7 +102,7 @@ namespace PelvaLia.Controls
             TabButtonView.FontSize = TitleFontSize;
             TabButtonView.BackgroundColor = PrimaryColor;
             HorizontalIndicator.Color = SecondaryColor;
-            TabButtonView.TextColor = Color.Black;
+            TabButtonView.TextColor = TitleFontColor;
         }
 
         /// <summary>
@@ -121,7 +122,7 @@ namespace PelvaLia.Controls
         private void SetSelectedTabState()
         {
             TabButtonView.BackgroundColor = Color.White;
-            HorizontalIndicator.IsVisible = false;
+            HorizontalIndicator.IsVisible = true;
             TabButtonView.TextColor = Color.Black;
         }
 
