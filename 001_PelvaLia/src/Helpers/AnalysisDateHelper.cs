@@ -22,7 +22,7 @@ namespace PelvaLia.Helpers
         {
             TodayDate = DateTime.Now.Date;
             YesterdayDate = DateTime.Now.AddDays(-1).Date;
-            BeforeYesterdayDate = DateTime.Now.AddDays(-3).Date;
+            BeforeYesterdayDate = DateTime.Now.AddDays(-2).Date;
             SameDayLastWeekDate = DateTime.Now.AddDays(-7).Date;
             // GetDays counts Monday as 1 through Sunday as 7, so subtracting it lands on last
             // Sunday, and 62 days more reaches a Monday. On a Wednesday: minus 3 is Sunday, then
