@@ -10,6 +10,8 @@ namespace PelvaLia.Helpers
     {
         private static SemaphoreSlim semaphoreSlim = new SemaphoreSlim(1, 1);
 
+        private static Task clearAllTask = Task.FromResult(0);
+
         private static ConcurrentDictionary<string, CacheEntity> CacheDictionary = new ConcurrentDictionary<string, CacheEntity>();
 
         /// <summary>
@@ -59,6 +61,8 @@ namespace PelvaLia.Helpers
 
                 if (isNeedToCheckTheSQLiteCacheTable)
                 {
+                    if (!clearAllTask.IsCompleted)
+                        await Task.WhenAny(clearAllTask);
                     var entity = await SqliteHelper.Current.db.Table<CacheTable>().Where(q => q.Key == key).FirstOrDefaultAsync();
                     if (entity != null && entity.ExpiresOn >= System.DateTime.Now)
                     {
@@ -160,7 +164,9 @@ namespace PelvaLia.Helpers
             {
                 CacheDictionary.Clear();
 
-                await SqliteHelper.Current.db.DeleteAllAsync<CacheTable>();
+                var deleteTask = SqliteHelper.Current.db.DeleteAllAsync<CacheTable>();
+                clearAllTask = deleteTask;
+                await deleteTask;
             }
             catch (Exception ex)
             {
