@@ -64,7 +64,7 @@ namespace PelvaLia.Helpers
                 new CurrencyEntity(){CurrencyCode = "TWD"},
                 new CurrencyEntity(){CurrencyCode = "SGD"},
                 new CurrencyEntity(){CurrencyCode = "SEK"},
-                new CurrencyEntity(){CurrencyCode = "PUB"},
+                new CurrencyEntity(){CurrencyCode = "RUB"},
                 new CurrencyEntity(){CurrencyCode = "PLN"},
                 new CurrencyEntity(){CurrencyCode = "PHP"},
                 new CurrencyEntity(){CurrencyCode = "NZD"},
