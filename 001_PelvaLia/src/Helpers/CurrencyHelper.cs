@@ -38,10 +38,10 @@ namespace PelvaLia.Helpers
         {
             try
             {
-                // Two threads can both see an empty dictionary and load at the same time. TryAdd
+                // Any thread that does not yet see the code loads the data itself. TryAdd
                 // on a ConcurrentDictionary skips keys that already exist instead of throwing, so
                 // the double load does no harm.
-                if (CurrencyDictionary.Count == 0)
+                if (!CurrencyDictionary.ContainsKey(shorthand))
                 {
                     LoadCurrencyData();
                 }
