@@ -18,7 +18,7 @@ namespace PelvaLia.Helpers
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value;
+            return !(bool) value;
         }
     }
 }
