@@ -13,8 +13,14 @@ namespace PelvaLia.Helpers
             if (navigating) return;
 
             navigating = true;
-            await navigation.PushAsync(page, animate);
-            navigating = false;
+            try
+            {
+                await navigation.PushAsync(page, animate);
+            }
+            finally
+            {
+                navigating = false;
+            }
         }
 
         public static async Task PushModalAsync(INavigation navigation, Page page, bool animate = false)
@@ -22,8 +28,14 @@ namespace PelvaLia.Helpers
             if (navigating) return;
 
             navigating = true;
-            await navigation.PushModalAsync(page, animate);
-            navigating = false;
+            try
+            {
+                await navigation.PushModalAsync(page, animate);
+            }
+            finally
+            {
+                navigating = false;
+            }
         }
     }
 }
