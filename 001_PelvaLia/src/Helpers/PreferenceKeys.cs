@@ -90,7 +90,7 @@ namespace PelvaLia.Helpers
         /// <summary>
         /// 当前用户是否有标签，在上传/或者删除/修改标签的时候修改
         /// </summary>
-        public const string UserHasTagKey = "UserHasFolderKey";
+        public const string UserHasTagKey = "UserHasTagKey";
 
         /// <summary>
         /// EbayMesg上次同步时间
