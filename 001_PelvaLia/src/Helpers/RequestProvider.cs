@@ -22,6 +22,7 @@ namespace PelvaLia.Helpers
     {
         private readonly JsonSerializerSettings serializerSettings;
         private static RequestProvider baseRequestProvider;
+        private static readonly HttpClientHandler sharedHandler = new HttpClientHandler { UseCookies = false };
         public RequestProvider()
         {
             // Request bodies and responses both use these settings: camelCase names, null
@@ -231,7 +232,7 @@ namespace PelvaLia.Helpers
         /// </summary>
         private async Task<HttpClient> CreateHttpClient(bool needAuthorization)
         {
-            var httpClient = new HttpClient();
+            var httpClient = new HttpClient(sharedHandler, false);
             httpClient.Timeout = TimeSpan.FromSeconds(180);
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             httpClient.DefaultRequestHeaders.Add("AppApiVersion", APIConfig.AppApiVersion.ToString());
@@ -248,7 +249,7 @@ namespace PelvaLia.Helpers
             {
                 LoggerHelper.Current.Info("Token = null，Logout!");
                 IdentityService.Logout();
-                Application.Current.MainPage = new Views.LoginPage();
+                Device.BeginInvokeOnMainThread(() => Application.Current.MainPage = new Views.LoginPage());
                 return httpClient;
             }
 
