@@ -55,7 +55,7 @@ namespace PelvaLia.Helpers
         {
             try
             {
-                db.CreateTablesAsync<MobileBaseMessageEntity, EbayMsgEbayUserUnreadCountEntity>();
+                db.CreateTablesAsync<MobileBaseMessageEntity, EbayMsgEbayUserUnreadCountEntity>().GetAwaiter().GetResult();
 
             }
             catch (Exception ex)
