@@ -81,11 +81,11 @@ namespace PelvaLia.Helpers
         }
         public override Color GetLoadMoreViewBackgroundColor()
         {
-            return Color.FromHex("#E0E0E0 ");
+            return Color.FromHex("#E0E0E0");
         }
         public override Color GetLoadMoreViewForegroundColor()
         {
-            return Color.FromHex(" #000000");
+            return Color.FromHex("#000000");
         }
 
     }
