@@ -17,7 +17,7 @@ namespace PelvaLia.Helpers
         {
             _timeSpan = timeSpan;
             _callback = callback;
-            _cancellationTokenSource = new CancellationTokenSource();
+            Interlocked.CompareExchange(ref _cancellationTokenSource, new CancellationTokenSource(), null);
         }
 
         public void Start()
