@@ -51,8 +51,9 @@ namespace PelvaLia.Helpers
                     return null;
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                LoggerHelper.Current.Debug("AcquireTokenAsync:获取token异常；错误信息:" + ex);
                 return null;
             }
 
@@ -92,7 +93,7 @@ namespace PelvaLia.Helpers
                     if (result.Message == null)
                     {
                         LoggerHelper.Current.Debug("RefreshAccessTokenAsync:刷新token失败；错误信息为空");
-                        Thread.Sleep(1000);
+                        await Task.Delay(1000);
                         retryCount++;
                         continue;
                     }
@@ -109,7 +110,7 @@ namespace PelvaLia.Helpers
                     }
 
                     LoggerHelper.Current.Debug("RefreshAccessTokenAsync:刷新token失败；错误信息:" + result.Message);
-                    Thread.Sleep(1000);
+                    await Task.Delay(1000);
                     retryCount++;
 
                 } while (retryCount < 3);
