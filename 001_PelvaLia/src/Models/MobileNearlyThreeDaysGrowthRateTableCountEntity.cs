@@ -16,7 +16,7 @@ namespace PelvaLia.Models
                 double.TryParse(YesterdayCount, out yesterdayCount);
                 double beforeYesterdayCount;
                 double.TryParse(BeforeYesterdayCount, out beforeYesterdayCount);
-                if (beforeYesterdayCount == 0) return "100%"; 
+                if (beforeYesterdayCount == 0) return yesterdayCount == 0 ? "0.00%" : "100%"; 
                 return ((yesterdayCount - beforeYesterdayCount) / beforeYesterdayCount * 100).ToString("0.00") + "%";
             }
         }
