@@ -31,6 +31,7 @@ namespace PelvaLia.Services
                 catch (Exception ex)
                 {
                     LoggerHelper.Current.Error(ex.ToString());
+                    throw;
                 }
             }
 
