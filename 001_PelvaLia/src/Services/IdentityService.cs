@@ -238,7 +238,7 @@ namespace PelvaLia.Services
                     ///不成功就重新处理
                     retry = true;
                     retryCount++;
-                    Thread.Sleep(1000);
+                    await Task.Delay(1000);
                 }
 
             } while (retry && retryCount < 3);
@@ -277,7 +277,7 @@ namespace PelvaLia.Services
                     ///不成功就重新处理
                     retry = true;
                     retryCount++;
-                    Thread.Sleep(1000);
+                    await Task.Delay(1000);
                 }
 
             } while (retry && retryCount < 3);
