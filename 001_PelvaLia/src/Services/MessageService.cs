@@ -121,7 +121,7 @@ namespace PelvaLia.Services
                         await UpdateMessageToSqlite(messageEntity);
                     }
 
-                });
+                }).Unwrap();
             }
         }
 
