@@ -104,20 +104,22 @@ namespace PelvaLia.Services
                 return false;
             }
 
-            //去.变成整数
-            currentVersion = currentVersion.Replace(".", "");
-            lastVersion = lastVersion.Replace(".", "");
+            //按.分段，逐段比较整数
+            string[] currentParts = currentVersion.Split('.');
+            string[] lastParts = lastVersion.Split('.');
 
-            int currentVersionInt = 0;
-            int.TryParse(currentVersion, out currentVersionInt);
-
-
-            int lastVersionInt = 0;
-            int.TryParse(lastVersion, out lastVersionInt);
-
-            if (lastVersionInt > currentVersionInt)
+            for (int i = 0; i < Math.Max(currentParts.Length, lastParts.Length); i++)
             {
-                return true;
+                int currentVersionInt = 0;
+                if (i < currentParts.Length) int.TryParse(currentParts[i], out currentVersionInt);
+
+                int lastVersionInt = 0;
+                if (i < lastParts.Length) int.TryParse(lastParts[i], out lastVersionInt);
+
+                if (lastVersionInt != currentVersionInt)
+                {
+                    return lastVersionInt > currentVersionInt;
+                }
             }
 
             return false;
