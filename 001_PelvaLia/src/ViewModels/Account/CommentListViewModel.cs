@@ -42,14 +42,14 @@ namespace PelvaLia.ViewModels.Account
                     async () =>
                     {
                         ResultData<List<MobileCommentEntity>> data = await CommentService.SearchMobileCommentAsync(param);
-                        // A failed call or a missing list yields null instead of the response.
+                        // A failed call or a missing list is passed on as the response itself.
                         if (!data.IsSuccess)
                         {
-                            return null;
+                            return data;
                         }
                         if (data.Data == null)
                         {
-                            return null;
+                            return data;
                         }
                         return data;
                     },
