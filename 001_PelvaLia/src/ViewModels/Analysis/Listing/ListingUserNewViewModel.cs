@@ -109,6 +109,7 @@ namespace PelvaLia.ViewModels.Analysis.Listing
             try
             {
                 CurrentPage = 1;
+                CanLoadMore = true;
                 var lastWeekParam = GetLastWeekParam(ListingType);
                 lastWeekParam.PageSize = PageSize;
                 lastWeekParam.CurrentPage = CurrentPage;
@@ -134,8 +135,14 @@ namespace PelvaLia.ViewModels.Analysis.Listing
 
         public void LoadMoreTableCountDataAsync()
         {
+            if (IsBusy || !CanLoadMore)
+            {
+                return;
+            }
 
-            System.Threading.Tasks.Task.Run(async () =>
+            IsBusy = true;
+
+            Device.BeginInvokeOnMainThread(async () =>
             {
                 try
                 {
@@ -216,6 +223,7 @@ namespace PelvaLia.ViewModels.Analysis.Listing
                 }
                 catch (Exception ex)
                 {
+                    CurrentPage--;
                     LoggerHelper.Current.Error(ex.ToString());
                 }
                 finally
