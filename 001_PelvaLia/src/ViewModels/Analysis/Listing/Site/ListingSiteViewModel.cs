@@ -118,7 +118,7 @@ namespace PelvaLia.ViewModels.Analysis.Listing.Site
                 foreach (var item in result)
                 {
                     var ebaySiteEntity = ebaySiteEntitys.Where(w => w.EbaySiteID == item.EbaySiteID).FirstOrDefault();
-                    item.EbaySite = ebaySiteEntity.EbaySite;
+                    item.EbaySite = ebaySiteEntity != null ? ebaySiteEntity.EbaySite : item.EbaySiteID.ToString();
                     // With a zero sum the division would give NaN, so the share is set to "0%"
                     // directly.
                     if (sum == 0)
