@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using PelvaLia.Helpers;
@@ -190,8 +191,13 @@ namespace PelvaLia.ViewModels.Analysis.Listing.User
         /// <summary>
         /// 加载更多数据
         /// </summary>
+        private int isLoadingMore;
         public void LoadMoreTableCountDataAsync()
         {
+            if (Interlocked.CompareExchange(ref isLoadingMore, 1, 0) != 0)
+            {
+                return;
+            }
             Task.Run(async () =>
             {
                 try
@@ -279,6 +285,7 @@ namespace PelvaLia.ViewModels.Analysis.Listing.User
                 }
                 finally
                 {
+                    Interlocked.Exchange(ref isLoadingMore, 0);
                     await Task.Delay(500);
                     IsBusy = false;
                 }
