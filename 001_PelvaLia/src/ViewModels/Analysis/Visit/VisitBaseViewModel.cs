@@ -60,10 +60,10 @@ namespace PelvaLia.ViewModels.Analysis.Visit
         #region Methods
         public void CheckIsShowNoDataView()
         {
-            if (noPieCountData = noTableCountData)
+            if (noPieCountData && noTableCountData)
             {
-                NoData = false;
-                HasData = true;
+                NoData = true;
+                HasData = false;
             }
             else
             {
@@ -74,6 +74,7 @@ namespace PelvaLia.ViewModels.Analysis.Visit
         public void HandlePieCountData(List<TechnologyCountEntity> data)
         {
             PieCountCollection.Clear();
+            noPieCountData = false;
             if (data == null)
             {
                 noPieCountData = true;
@@ -107,6 +108,7 @@ namespace PelvaLia.ViewModels.Analysis.Visit
         public void HandleTableCountData(List<MobileNearlyThreeDaysTableCountEntity> data, bool isNeededLocalization = true)
         {
             TableCountCollection.Clear();
+            noTableCountData = false;
             if (data.IsNoData())
             {
                 noTableCountData = true;
