@@ -22,8 +22,7 @@ namespace PelvaLia.ViewModels.Analysis.Visit
         {
             base.InitializeAsync();
             IsBusy = true;
-            GetPieCountDataAsync();
-            GetTableCountDataAsync();
+            await Task.WhenAll(GetPieCountDataAsync(), GetTableCountDataAsync());
             CheckIsShowNoDataView();
             await Task.Delay(500);
             IsBusy = false;
