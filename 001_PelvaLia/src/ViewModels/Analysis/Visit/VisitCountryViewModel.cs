@@ -38,8 +38,8 @@ namespace PelvaLia.ViewModels.Analysis.Visit
         {
             base.InitializeAsync();
             IsBusy = true;
-            GetPieCountDataAsync();
-            GetTableCountDataAsync();
+            await GetPieCountDataAsync();
+            await GetTableCountDataAsync();
             CheckIsShowNoDataView(); // 无数据的状态
             await Task.Delay(500);
             IsBusy = false;
@@ -60,7 +60,6 @@ namespace PelvaLia.ViewModels.Analysis.Visit
                       }
                       , DateTime.Now.AddMinutes(120));
                 CountryCountTopTenCollection.Clear();
-                int TotalNumber = Data.Sum(t => t.Count);
                 if (Data.IsNoData())
                 {
                     noPieCountData = true;
@@ -68,6 +67,7 @@ namespace PelvaLia.ViewModels.Analysis.Visit
                 }
                 else
                 {
+                    int TotalNumber = Data.Sum(t => t.Count);
                     //添加数据到集合中
                     foreach (var ite in Data)
                     {
