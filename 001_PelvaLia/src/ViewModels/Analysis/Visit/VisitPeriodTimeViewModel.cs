@@ -188,10 +188,10 @@ namespace PelvaLia.ViewModels.Analysis.Visit
 
         public string GetParamKey()
         {
-            // The key covers only the selected accounts, sites and listing types. Start date, end
-            // date and time zone do not change it, so a cached list is reused for up to two hours
+            // The key covers only the selected accounts, sites, listing types and time zone. Start
+            // date and end date do not change it, so a cached list is reused for up to two hours
             // regardless of them.
-            return EncryptHelper.GetMD5(Newtonsoft.Json.JsonConvert.SerializeObject(new TimeFrameCountParam() { EbayUserKeys = AppPreferences.CurrentSelectedEbayUserList.Select(s => s.EbayUserKey).ToList(), EbaySites = AppPreferences.CurrentSelectedEbaySiteList.Select(s => s.EbaySiteID).ToList(), EbayListTypes = AppPreferences.CurrentSelectedListingTypeList.Select(s => s.Value).ToList() }));
+            return EncryptHelper.GetMD5(Newtonsoft.Json.JsonConvert.SerializeObject(new TimeFrameCountParam() { EbayUserKeys = AppPreferences.CurrentSelectedEbayUserList.Select(s => s.EbayUserKey).ToList(), EbaySites = AppPreferences.CurrentSelectedEbaySiteList.Select(s => s.EbaySiteID).ToList(), EbayListTypes = AppPreferences.CurrentSelectedListingTypeList.Select(s => s.Value).ToList(), TimeZone = UserInfoPreferences.TimeZone }));
         }
         #endregion
     }
