@@ -414,7 +414,7 @@ namespace PelvaLia.ViewModels
                     // site list.
                     var curEbaySite = AllEbaySite.Where(w => w.EbaySiteID == item.EbaySiteID).FirstOrDefault();
 
-                    item.EbaySite = curEbaySite.EbaySite;
+                    item.EbaySite = curEbaySite != null ? curEbaySite.EbaySite : item.EbaySite;
                     this.EbayListingDashboardEbaySiteCountEntityCollection.Add(item);
                 }
                 if (this.EbayListingDashboardEbaySiteCountEntityCollection.Count == 0)
