@@ -94,6 +94,8 @@ namespace PelvaLia.ViewModels
 
                 if (ebayMsg == null)
                 {
+                    HasError = true;
+                    LoadStatus = LoadMoreStatus.StausDefault;
                     PromptHelper.PromptFailure(LocalResources["Failure"], "");
                     return;
                 }
@@ -235,11 +237,13 @@ namespace PelvaLia.ViewModels
                 var pagedList = await EbayMsgService.SearchEbayMsgFromSqliteAsync(currentSearchEbayMsgListParam);
                 if (pagedList == null)
                 {
+                    currentIndex = currentIndex + 1;
                     PromptHelper.PromptWarn(LocalResources["LastEbayMsgNotFound"], "");
                     return;
                 }
                 if (pagedList.ListData.IsNoData())
                 {
+                    currentIndex = currentIndex + 1;
                     PromptHelper.PromptWarn(LocalResources["LastEbayMsgNotFound"], "");
                     return;
                 }
@@ -275,11 +279,13 @@ namespace PelvaLia.ViewModels
                 var pagedList = await EbayMsgService.SearchEbayMsgFromSqliteAsync(currentSearchEbayMsgListParam);
                 if (pagedList == null)
                 {
+                    currentIndex = currentIndex - 1;
                     PromptHelper.PromptWarn(LocalResources["NextEbayMsgNotFound"], "");
                     return;
                 }
                 if (pagedList.ListData.IsNoData())
                 {
+                    currentIndex = currentIndex - 1;
                     PromptHelper.PromptWarn(LocalResources["NextEbayMsgNotFound"], "");
                     return;
                 }
