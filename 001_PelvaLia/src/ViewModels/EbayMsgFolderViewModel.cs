@@ -101,6 +101,7 @@ namespace PelvaLia.ViewModels
 
         public async Task RefreshDataFromAPIAsync()
         {
+            bool refreshed = false;
             try
             {
                 IsBusy = true;
@@ -129,6 +130,7 @@ namespace PelvaLia.ViewModels
                 {
                     this.CanLoadMore = false;
                     LoadStatus = LoadMoreStatus.StausNodata;
+                    refreshed = true;
                 }
                 else
                 {
@@ -163,6 +165,7 @@ namespace PelvaLia.ViewModels
 
                     LoadStatus = LoadMoreStatus.StausDefault;
                     this.CanLoadMore = true;
+                    refreshed = true;
                 }
             }
             catch (Exception ex)
@@ -172,7 +175,8 @@ namespace PelvaLia.ViewModels
             }
             finally
             {
-                await CacheHelper.SetAsync(GetType().Name + AppPreferences.CurrentSelectedEbayUser.EbayUserKey.ToString(), DateTime.Now.AddMinutes(24 * 60), DateTime.Now.AddMinutes(24 * 60), true);
+                if (refreshed)
+                    await CacheHelper.SetAsync(GetType().Name + AppPreferences.CurrentSelectedEbayUser.EbayUserKey.ToString(), DateTime.Now.AddMinutes(24 * 60), DateTime.Now.AddMinutes(24 * 60), true);
 
                 await Task.Delay(500);
                 IsBusy = false;
