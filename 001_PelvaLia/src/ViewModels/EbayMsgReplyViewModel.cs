@@ -77,6 +77,7 @@ namespace PelvaLia.ViewModels
             }
             catch (Exception ex)
             {
+                PromptHelper.PromptFailure($"{LocalResources["Failure"]}：{ex.Message}");
                 LoggerHelper.Current.Error(ex.ToString());
                 this.LoadStatus = LoadMoreStatus.StausFail;
             }
