@@ -29,6 +29,8 @@ namespace PelvaLia.ViewModels.GlobalFilter
             try
             {
                 IsBusy = true;
+                var refresh = forceRefresh;
+                forceRefresh = false;
                 var data = await CacheHelper.GetOrSetAsync(
                $"{this.GetType().FullName}",
                async () =>
@@ -36,9 +38,7 @@ namespace PelvaLia.ViewModels.GlobalFilter
                    ResultData<List<string>> result = await SystemService.GetAllCurrencyCCodeAsync();
                    return this.CheckResultData(result);
 
-               }, DateTime.Now.AddDays(30));
-
-                //这里的数据如果只会显示第一次进入时API返回的数据，这样的话，如果用户删除了多个货币，或增加了多个货币的话，这里就查不到变化的货币了。
+               }, DateTime.Now.AddDays(30), refresh);
 
                 // 懒人方法
                 CurrencyCCodeCollection.Clear();
@@ -80,6 +80,12 @@ namespace PelvaLia.ViewModels.GlobalFilter
             }
         }
 
-        public ICommand RefreshCommand => new Command(InitializeAsync);
+        private bool forceRefresh;
+
+        public ICommand RefreshCommand => new Command(() =>
+        {
+            forceRefresh = true;
+            InitializeAsync();
+        });
     }
 }
