@@ -115,9 +115,10 @@ namespace PelvaLia.ViewModels.Listing.ListingMarketing
             }
             catch (Exception ex)
             {
-                // LoadStatus, NoData and HasData keep their earlier values here. The single-list
-                // pages set StausError instead.
+                // NoData and HasData keep their earlier values here. LoadStatus is set to
+                // StausError, as on the single-list pages.
                 LoggerHelper.Current.Error(ex.ToString());
+                LoadStatus = LoadMoreStatus.StausError;
                 return;
             }
             finally
