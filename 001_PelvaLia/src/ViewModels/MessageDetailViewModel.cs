@@ -66,7 +66,7 @@ namespace PelvaLia.ViewModels
                 {
                     LoadStatus = LoadMoreStatus.StausDefault;
                     Message = dbResult;
-                    UpdateMessageIsRead(dbResult);
+                    await UpdateMessageIsRead(dbResult);
                     return dbResult;
                 }
 
