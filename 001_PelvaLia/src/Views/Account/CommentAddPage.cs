@@ -53,6 +53,7 @@ namespace PelvaLia.Views.Account
                 if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
                 {
                     await DisplayAlert(viewModel.LocalResources["ErrorMessage"], viewModel.LocalResources["NoUsableCameraFound"], viewModel.LocalResources["Confirm"]);
+                    return new byte[0];
                 }
 
                 //打开相机拍照
@@ -105,6 +106,7 @@ namespace PelvaLia.Views.Account
                 if (!CrossMedia.Current.IsPickPhotoSupported)
                 {
                     await DisplayAlert(viewModel.LocalResources["ErrorMessage"], viewModel.LocalResources["PermissionToReadAlbumNotGranted"], viewModel.LocalResources["Confirm"]);
+                    return new byte[0];
                 }
 
                 //从相册选择图片
@@ -146,6 +148,7 @@ namespace PelvaLia.Views.Account
                 if (!CrossMedia.Current.IsPickPhotoSupported)
                 {
                     await DisplayAlert(viewModel.LocalResources["ErrorMessage"], viewModel.LocalResources["PermissionToReadAlbumNotGranted"], viewModel.LocalResources["Confirm"]);
+                    return new byte[0];
                 }
 
                 //从相册选择图片
@@ -187,14 +190,19 @@ namespace PelvaLia.Views.Account
             {
                 int length = (int)stream.Length;
                 byte[] bytes = new byte[length];
-                stream.Read(bytes, 0, length);
+                int offset = 0;
+                int read;
+                while (offset < length && (read = stream.Read(bytes, offset, length - offset)) > 0)
+                {
+                    offset += read;
+                }
                 stream.Close();
                 //返回字节流
                 return bytes;
             }
             catch (Exception)
             {
-                return new byte[1];
+                throw;
             }
             finally
             {
