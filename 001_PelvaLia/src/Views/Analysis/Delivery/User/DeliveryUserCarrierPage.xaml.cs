@@ -37,6 +37,11 @@ namespace PelvaLia.Views.Analysis.Delivery.User
                 toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
                 hasInitialize = true;
             }
+            else if (toolbarItemCurrency.Text != AppPreferences.CurrentSelectedCurrency)
+            {
+                toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
+                viewModel.InitializeAsync();
+            }
 
             SubscribeEbayUserAndEbaySiteChange(() =>
             {
