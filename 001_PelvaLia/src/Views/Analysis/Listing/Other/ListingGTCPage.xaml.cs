@@ -20,6 +20,7 @@ namespace PelvaLia.Views.Analysis.Listing.Other
     public partial class ListingGTCPage : CustomBaseListingContentPage
     {
         bool hasInitialize = false;
+        int loadingCount = 0;
         const string gtcCountBaseCacheKey = "PelvaLia.Views.Analysis.Listing.Other.ListingGTCPage.GTCCount";
         const string gtcTableCountBaseCacheKey = "PelvaLia.Views.Analysis.Listing.Other.ListingGTCPage";
 
@@ -52,6 +53,7 @@ namespace PelvaLia.Views.Analysis.Listing.Other
                 pleaseUpgradeToProfessionalVersionStackLayout.IsVisible = false;
             }
             pullToRefresh.IsRefreshing = true;
+            loadingCount++;
             try {
                 //gtc count
                 string ebayListingGTCCountParamJsonStr = JsonConvert.SerializeObject(GetEbayListingGTCCountParam());
@@ -126,6 +128,7 @@ namespace PelvaLia.Views.Analysis.Listing.Other
                 LoggerHelper.Current.Error(ex.ToString());
             }
             finally {
+                loadingCount--;
                 await Task.Delay(500);
                 pullToRefresh.IsRefreshing = false;
             }
@@ -166,7 +169,9 @@ namespace PelvaLia.Views.Analysis.Listing.Other
         async void OnPullToRefreshRefreshing(object sender, EventArgs args) {
             pullToRefresh.IsRefreshing = true;
             RefreshDataFromAPIAsync();
-            await Task.Delay(500);
+            do {
+                await Task.Delay(500);
+            } while (loadingCount > 0);
             pullToRefresh.IsRefreshing = false;
         }
 
