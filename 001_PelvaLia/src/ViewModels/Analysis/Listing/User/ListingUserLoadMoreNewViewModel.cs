@@ -192,13 +192,13 @@ namespace PelvaLia.ViewModels.Analysis.Listing.User
         /// 加载更多数据
         /// </summary>
         private int isLoadingMore;
-        public void LoadMoreTableCountDataAsync()
+        public Task LoadMoreTableCountDataAsync()
         {
             if (Interlocked.CompareExchange(ref isLoadingMore, 1, 0) != 0)
             {
-                return;
+                return Task.CompletedTask;
             }
-            Task.Run(async () =>
+            return Task.Run(async () =>
             {
                 try
                 {
@@ -300,7 +300,7 @@ namespace PelvaLia.ViewModels.Analysis.Listing.User
         {
             get
             {
-                return new Command(LoadMoreTableCountDataAsync);
+                return new Command(() => LoadMoreTableCountDataAsync());
             }
         }
     }

@@ -68,12 +68,14 @@ namespace PelvaLia.Views.Analysis.Listing.User
                 int rowIndex = viewModel.ListingTableCountCollection.Count;
                 await Task.Delay(new TimeSpan(0, 0, 1));
 
-                viewModel.LoadMoreTableCountDataAsync();
+                await viewModel.LoadMoreTableCountDataAsync();
                 dataGridTableCount.IsBusy = false;
                 await dataGridTableCount.ScrollToRowIndex(rowIndex, true, ScrollToPosition.Start);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                dataGridTableCount.IsBusy = false;
+                LoggerHelper.Current.Error(ex.ToString());
             }
         }
 
