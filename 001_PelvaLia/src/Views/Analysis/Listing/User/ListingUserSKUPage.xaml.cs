@@ -31,6 +31,11 @@ namespace PelvaLia.Views.Analysis.Listing.User
 
                 hasInitialize = true;
             }
+            else if (toolbarItemCurrency.Text != AppPreferences.CurrentSelectedCurrency)
+            {
+                toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
+                viewModel.InitializeAsync();
+            }
 
             SubscribeEbayUserAndEbaySiteChange(() =>
             {
