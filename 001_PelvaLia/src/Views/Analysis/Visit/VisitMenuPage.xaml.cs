@@ -24,7 +24,6 @@ namespace PelvaLia.Views.Analysis.Visit
                 I18N.Current["Devices"],
                 I18N.Current["OS"],
                 I18N.Current["Browsers"],
-                I18N.Current["Browsers"],
                 I18N.Current["Platform"]
             };
 
