@@ -26,15 +26,17 @@ namespace PelvaLia.Views.Dashboard
                 viewModel.InitializeAsync();
                 toolbarItemEbayUser.Text = PelvaLia.Helpers.AppPreferences.CurrentSelectedEbayUser.ShortName;
                 toolbarItemCurrency.Text = PelvaLia.Helpers.AppPreferences.CurrentSelectedCurrency;
-                SubscribeDashboardPageEbayUserChange();
-                SubscribeCurrencyChange();
                 hasInitialize = true;
             }
+            SubscribeDashboardPageEbayUserChange();
+            SubscribeCurrencyChange();
         }
 
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            FormsToolkit.MessagingService.Current.Unsubscribe<PelvaLia.Models.ShortNameEntity>("DashboardPageChange");
+            FormsToolkit.MessagingService.Current.Unsubscribe<string>("CurrencyChange");
         }
 
         public void SubscribeDashboardPageEbayUserChange()
