@@ -44,7 +44,7 @@ namespace PelvaLia.ViewModels
             EbayMsgQueueEntity = ebayMsgQueueEntity;
 
         }
-        public async void DeleteEbayMsgQueueAsync()
+        public async Task DeleteEbayMsgQueueAsync()
         {
             try
             {

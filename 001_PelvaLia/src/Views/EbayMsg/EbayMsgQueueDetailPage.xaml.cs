@@ -35,7 +35,7 @@ namespace PelvaLia.Views.EbayMsg
                 //confirmResult 为 true  表示点击了确定删除, false 则为取消删除
                 if ((Boolean)confirmResult)
                 {
-                    viewModel.DeleteEbayMsgQueueAsync();
+                    await viewModel.DeleteEbayMsgQueueAsync();
                     await Task.Delay(200);
                     await Navigation.PopAsync();
                 }
