@@ -6,6 +6,7 @@ namespace PelvaLia.Views.EbayMsg
     using Rg.Plugins.Popup.Pages;
     using Rg.Plugins.Popup.Services;
     using System;
+    using System.Linq;
     using System.Threading.Tasks;
     using Syncfusion.ListView.XForms;
     using PelvaLia.Helpers;
@@ -59,7 +60,14 @@ namespace PelvaLia.Views.EbayMsg
             {
                 try
                 {
-                    this.Navigation.RemovePopupPageAsync(popupPage);
+                    if (!PopupNavigation.Instance.PopupStack.Contains(popupPage))
+                    {
+                        return base.OnBackButtonPressed();
+                    }
+
+                    this.Navigation.RemovePopupPageAsync(popupPage).ContinueWith(
+                        t => LoggerHelper.Current.Error(t.Exception.ToString()),
+                        TaskContinuationOptions.OnlyOnFaulted);
                 }
                 catch (Exception ex)
                 {
