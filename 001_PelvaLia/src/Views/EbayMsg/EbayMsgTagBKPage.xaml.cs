@@ -23,17 +23,18 @@ namespace PelvaLia.Views.EbayMsg
             this.BindingContext = viewModel = new EbayMsgTagViewModel(currentEbayMsg, ebayMsgTagKeyList);
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
 
             // initial ebayMsgTag
-            viewModel.InitializeAsync();
+            await viewModel.Initialize();
 
             foreach (var ebayMsgTagKey in viewModel.CurrentSelectedEbayMsgTagKeyList)
             {
                 var m = viewModel.EbayMsgTagCustomEntityCollection.Where(q => q.EbayMsgTagKey == ebayMsgTagKey).FirstOrDefault();
-                listView.SelectedItems.Add(m);
+                if (m != null)
+                    listView.SelectedItems.Add(m);
             }
         }
 
