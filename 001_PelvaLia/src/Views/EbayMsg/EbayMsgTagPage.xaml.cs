@@ -36,7 +36,10 @@ namespace PelvaLia.Views.EbayMsg
             foreach (var ebayMsgTagKey in this.viewModel.CurrentSelectedEbayMsgTagKeyList)
             {
                 var defaultQuoteTemplateList = this.viewModel.EbayMsgTagCustomEntityCollection.Where(q => q.EbayMsgTagKey == ebayMsgTagKey).FirstOrDefault();
-                this.listView.SelectedItems.Add(defaultQuoteTemplateList);
+                if (defaultQuoteTemplateList != null)
+                {
+                    this.listView.SelectedItems.Add(defaultQuoteTemplateList);
+                }
             }
         }
 
