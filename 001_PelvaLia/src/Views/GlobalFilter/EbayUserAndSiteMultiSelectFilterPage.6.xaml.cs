@@ -14,7 +14,7 @@ namespace PelvaLia.Views.GlobalFilter
                 WidthRequest = 16,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,
-                Source = ImageSource.FromFile("ic_global_multipleselected.png")
+                Source = ImageSource.FromFile("ic_global_multipleunselect.png")
             };
 
             var imageLayout = new StackLayout
