@@ -53,7 +53,8 @@ namespace PelvaLia.Views.GlobalFilter
                 if (eachItem != null)
                 {
                     var targetItem = viewModel.EbaySiteEntityCollection.Where(q => q.EbaySiteID == eachItem.EbaySiteID).FirstOrDefault();
-                    listViewEbaySite.SelectedItems.Add(targetItem);
+                    if (targetItem != null)
+                        listViewEbaySite.SelectedItems.Add(targetItem);
                 }
             }
 
@@ -64,7 +65,8 @@ namespace PelvaLia.Views.GlobalFilter
                 if (eachItem != null)
                 {
                     var targetItem = viewModel.ShortNameEntityCollection.Where(q => q.EbayUserKey == eachItem.EbayUserKey).FirstOrDefault();
-                    listViewEbayUser.SelectedItems.Add(targetItem);
+                    if (targetItem != null)
+                        listViewEbayUser.SelectedItems.Add(targetItem);
                 }
             }
 
@@ -75,7 +77,8 @@ namespace PelvaLia.Views.GlobalFilter
                 if (eachListingType != null)
                 {
                     var targetItem = viewModel.ListingTypeCollection.Where(q => q.Value == eachListingType.Value).FirstOrDefault();
-                    listViewListingType.SelectedItems.Add(targetItem);
+                    if (targetItem != null)
+                        listViewListingType.SelectedItems.Add(targetItem);
                 }
             }
 
