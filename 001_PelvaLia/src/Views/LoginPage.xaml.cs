@@ -165,7 +165,17 @@ namespace PelvaLia.Views
             await Navigation.PushPopupAsync(page);
             if (result.Authenticated)
             {
-                await IdentityService.LoginSuccess(UserInfoPreferences.UserID);
+                try
+                {
+                    await IdentityService.LoginSuccess(UserInfoPreferences.UserID);
+                }
+                catch (Exception ex)
+                {
+                    await Navigation.RemovePopupPageAsync(page);
+                    ToastHelper.Current.SendToast($"{viewModel.LocalResources["SystemIsAbnormal"]}");
+                    LoggerHelper.Current.Error(ex.ToString());
+                    return;
+                }
 
                 await Navigation.RemovePopupPageAsync(page);
 
