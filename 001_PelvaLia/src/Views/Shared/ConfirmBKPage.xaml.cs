@@ -31,7 +31,7 @@ namespace PelvaLia.Views.Shared
         async void OnCancelClicked(object sender, EventArgs e)
         {
             await PopupNavigation.Instance.PopAsync();
-            MessagingService.Current.SendMessage(messageKey, sendData ?? false);
+            MessagingService.Current.SendMessage(messageKey, sendData == null ? (object)false : null);
         }
 
         async void OnOKClicked(object sender, EventArgs e)
