@@ -109,6 +109,16 @@ namespace PelvaLia.Droid
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }
 
+        protected override void OnDestroy()
+        {
+            if (receiver != null)
+            {
+                UnregisterReceiver(receiver);
+                receiver = null;
+            }
+            base.OnDestroy();
+        }
+
         protected override void Dispose(bool disposing)
         {
             AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironmentUnhandledExceptionRaiser;
@@ -139,17 +149,21 @@ namespace PelvaLia.Droid
             Task.Run(() =>
             {
                 Looper.Prepare();
+                var looper = Looper.MyLooper();
+                new Handler(looper).PostDelayed(() => looper.Quit(), 3500);
                 Toast.MakeText(this, "很抱歉,程序出现异常,即将退出.", ToastLength.Long).Show();
                 Looper.Loop();
             });
 
             Thread.Sleep(2000);
-            e.Handled = true;
+            e.Handled = false;
         }
 
         #endregion
 
         #region 推送处理
+
+        private NotificationReceiver receiver;
 
         /// <summary>
         /// 初始化推送通知
@@ -163,7 +177,7 @@ namespace PelvaLia.Droid
             filter.AddAction("cn.jpush.android.intent.MESSAGE_RECEIVED");
             filter.AddAction("cn.jpush.android.intent.REGISTRATION");
             filter.AddAction("cn.jpush.android.intent.CONNECTION");
-            NotificationReceiver receiver = new NotificationReceiver();
+            receiver = new NotificationReceiver();
             RegisterReceiver(receiver, filter);
             // 初始化极光推送
             JPushInterface.SetDebugMode(true);

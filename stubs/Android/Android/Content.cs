@@ -27,6 +27,7 @@ namespace Android.Content
         public virtual Java.Lang.Object GetSystemService(string name) => Phone.Current.GetSystemService(name);
         public virtual void StartActivity(Intent intent) => Phone.Current.StartActivity(this, intent);
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { Phone.Current.RegisterReceiver(receiver, filter); return null; }
+        public virtual void UnregisterReceiver(BroadcastReceiver receiver) => Phone.Current.UnregisterReceiver(receiver);
     }
 
     [Flags]

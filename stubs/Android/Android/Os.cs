@@ -28,10 +28,27 @@ namespace Android.OS
         }
     }
 
+    /// <summary>A thread's message queue: Loop runs what handlers post to it until Quit.</summary>
     public partial class Looper : Java.Lang.Object
     {
-        public static void Prepare() { }
-        public static void Loop() { }
+        [System.ThreadStatic] static Looper mine;
+        readonly System.Collections.Concurrent.BlockingCollection<System.Action> queue = new System.Collections.Concurrent.BlockingCollection<System.Action>();
+        public static void Prepare() => mine ??= new Looper();
+        public static Looper MyLooper() => mine;
+        public static void Loop() { if (mine != null) foreach (var action in mine.queue.GetConsumingEnumerable()) action(); }
+        public void Quit() => queue.CompleteAdding();
+        internal void Post(System.Action action) { try { queue.Add(action); } catch (System.InvalidOperationException) { } }
+    }
+
+    public partial class Handler : Java.Lang.Object
+    {
+        readonly Looper looper;
+        public Handler(Looper looper) { this.looper = looper; }
+        public bool PostDelayed(System.Action action, long delayMillis)
+        {
+            System.Threading.Tasks.Task.Delay((int)delayMillis).ContinueWith(_ => looper.Post(action));
+            return true;
+        }
     }
 
     public static partial class Process

@@ -180,6 +180,7 @@ namespace Android.Stubs
 
         // --- broadcasts ---
         internal void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) { lock (gate) receivers.Add(new KeyValuePair<BroadcastReceiver, IntentFilter>(receiver, filter)); }
+        internal void UnregisterReceiver(BroadcastReceiver receiver) { lock (gate) receivers.RemoveAll(r => r.Key == receiver); }
 
         /// <summary>Delivers the intent to every registered receiver whose filter has its action, on the main thread.</summary>
         public int Broadcast(Intent intent)
