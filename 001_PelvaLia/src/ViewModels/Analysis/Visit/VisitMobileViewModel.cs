@@ -22,8 +22,8 @@ namespace PelvaLia.ViewModels.Analysis.Visit
         {
             base.InitializeAsync();
             IsBusy = true;
-            GetPieCountDataAsync();
-            GetTableCountDataAsync();
+            await GetPieCountDataAsync();
+            await GetTableCountDataAsync();
             CheckIsShowNoDataView();
             await Task.Delay(500);
             IsBusy = false;
