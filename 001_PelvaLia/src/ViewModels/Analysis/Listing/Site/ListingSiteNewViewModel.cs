@@ -80,7 +80,7 @@ namespace PelvaLia.ViewModels.Analysis.Listing.Site
                 foreach (var item in result)
                 {
                     var entity = ebaySiteEntityList.Where(w => w.EbaySiteID == item.EbaySiteID).FirstOrDefault();
-                    item.EbaySite = entity.EbaySite;
+                    item.EbaySite = entity != null ? entity.EbaySite : item.EbaySiteID.ToString();
                     if (total == 0)
                     {
                         item.Percentage = "0" + "%";
