@@ -37,6 +37,11 @@ namespace PelvaLia.Views.Analysis.Delivery.Other
 
                 hasInitialize = true;
             }
+            else if (toolbarItemCurrency.Text != AppPreferences.CurrentSelectedCurrency)
+            {
+                toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
+                viewModel.InitializeAsync();
+            }
 
             SubscribeEbayUserAndEbaySiteChange(() =>
             {

@@ -46,6 +46,11 @@ namespace PelvaLia.Views.Analysis.Delivery.User
 
                 hasInitialize = true;
             }
+            else if (this.toolbarItemCurrency.Text != AppPreferences.CurrentSelectedCurrency)
+            {
+                this.toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
+                this.viewModel.InitializeAsync();
+            }
 
             SubscribeEbayUserAndEbaySiteChange(() =>
             {

@@ -31,6 +31,9 @@ namespace PelvaLia.Views.Analysis.Listing.Other
                 RefreshDataFromAPIAsync();
                 toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
                 hasInitialize = true;
+            } else if (toolbarItemCurrency.Text != AppPreferences.CurrentSelectedCurrency) {
+                toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
+                RefreshDataFromAPIAsync();
             }
             SubscribeEbayUserAndEbaySiteChange(RefreshDataFromAPIAsync);
             SubscribeCurrencyChange();

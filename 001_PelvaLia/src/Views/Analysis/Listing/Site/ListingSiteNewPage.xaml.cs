@@ -39,6 +39,11 @@ namespace PelvaLia.Views.Analysis.Listing.Site
 
                 hasInitialize = true;
             }
+            else if (toolbarItemCurrency.Text != AppPreferences.CurrentSelectedCurrency)
+            {
+                toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
+                viewModel.InitializeAsync();
+            }
 
             SubscribeEbayUserAndEbaySiteChange(() =>
             {

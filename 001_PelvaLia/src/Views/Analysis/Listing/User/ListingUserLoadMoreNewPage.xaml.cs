@@ -40,6 +40,10 @@ namespace PelvaLia.Views.Analysis.Listing.User
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            if (toolbarItemCurrency.Text != null && toolbarItemCurrency.Text != AppPreferences.CurrentSelectedCurrency)
+            {
+                viewModel.InitializeAsync();
+            }
             toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
 
             SubscribeEbayUserAndEbaySiteChange(() =>

@@ -30,6 +30,11 @@ namespace PelvaLia.Views.Analysis.Listing.User
                 toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
                 hasInitialize = true;
             }
+            else if (toolbarItemCurrency.Text != AppPreferences.CurrentSelectedCurrency)
+            {
+                toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
+                viewModel.InitializeAsync();
+            }
             
             SubscribeEbayUserAndEbaySiteChange(() =>
             {

@@ -31,6 +31,11 @@ namespace PelvaLia.Views.Analysis.SalesOrder.Site
                 toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
                 hasInitialize = true;
             }
+            else if (toolbarItemCurrency.Text != AppPreferences.CurrentSelectedCurrency)
+            {
+                toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
+                viewModel.InitializeAsync();
+            }
 
             SubscribeEbayUserAndEbaySiteChange(() => viewModel.InitializeAsync());
             SubscribeCurrencyChange();

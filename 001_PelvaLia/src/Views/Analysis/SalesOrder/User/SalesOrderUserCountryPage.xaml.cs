@@ -24,6 +24,11 @@ namespace PelvaLia.Views.Analysis.SalesOrder.User
                 toolbarItemCurrency.Text = Helpers.AppPreferences.CurrentSelectedCurrency;
                 hasInitialize = true;
             }
+            else if (toolbarItemCurrency.Text != Helpers.AppPreferences.CurrentSelectedCurrency)
+            {
+                toolbarItemCurrency.Text = Helpers.AppPreferences.CurrentSelectedCurrency;
+                viewModel.InitializeAsync();
+            }
 
             SubscribeEbayUserAndEbaySiteChange(() =>
             {

@@ -26,6 +26,11 @@ namespace PelvaLia.Views.Analysis.SalesOrder.User
                 this.toolbarItemCurrency.Text = Helpers.AppPreferences.CurrentSelectedCurrency;
                 hasInitialize = true;
             }
+            else if (this.toolbarItemCurrency.Text != Helpers.AppPreferences.CurrentSelectedCurrency)
+            {
+                this.toolbarItemCurrency.Text = Helpers.AppPreferences.CurrentSelectedCurrency;
+                this.viewModel.InitializeAsync();
+            }
 
             this.SubscribeEbayUserAndEbaySiteChange(() => {
                 this.viewModel.InitializeAsync();
