@@ -48,7 +48,7 @@ namespace PelvaLia.Tests
             {
                 Visit(A, 0, "-0d", "US", "Windows 10", "Chrome", "PC", "Desktop", 5), Visit(B, 3, "-0d", "GB", "iOS", "Safari", "iPhone", "Mobile", 3),
                 Visit(C, 7, "-1d", "DE", "Android", "Chrome", "Galaxy S23", "Mobile", 2), Visit(A, 0, "-2d", "US", "macOS", "Safari", "Mac", "Desktop", 4),
-                Visit(A, 0, "-7d", "FR", "Windows 10", "Edge", "PC", "Desktop", 1),
+                Visit(A, 0, "-7d", "FR", "Windows 10", "Edge", "PC", "Desktop", 1), Visit(B, 3, "-3d", "GB", "Linux", "Firefox", "PC", "Desktop", 6), // outside the last three days
             };
             var json = $@"{{
   ""users"": [{{""userKey"": ""{A}"", ""adminUserKey"": ""{A}"", ""userID"": ""demo"", ""password"": ""Demo@2026"", ""userName"": ""Demo"", ""timeZone"": 8, ""msCCode"": ""USD"",

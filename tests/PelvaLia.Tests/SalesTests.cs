@@ -24,7 +24,7 @@ namespace PelvaLia.Tests
         public void SalesByAccountShowsOrdersPerAccountSiteSkuAndCountry()
         {
             using var phone = OpenSales("eBay账号 #2");
-            // the pie counts orders of the last four days; the table the four day-columns, money in USD (GBP 8 = USD 10)
+            // the pie counts orders of the last three days; the table the four day-columns, money in USD (GBP 8 = USD 10)
             var screen = phone.WaitFor("Beta  今天");
             Assert.Contains("Alpha: 2", screen);
             Assert.Contains("Beta: 2", screen);
@@ -67,12 +67,18 @@ namespace PelvaLia.Tests
         {
             using var phone = OpenSales("eBay站点 #3");
             phone.WaitFor("英国  今天");
+            phone.Do("tap SKU");
+            phone.WaitFor("SKU-1  ");
+            phone.Do("tap eBay站点");
             phone.Do("tap USD");
             phone.Do("tap GBP");
             var screen = phone.WaitFor("金额  16.00");
             Assert.Contains("toolbar: [GBP]", screen);
             Assert.Contains(Rows("美国  今天  昨天  前天  上周同日", "数量  1  1  1  -", "物品数量  2  1  1  -", "金额  16.00  4.80  24.00  -"), screen);
             Assert.Contains(Rows("英国  今天  昨天  前天  上周同日", "数量  -  1  -  1", "物品数量  -  1  -  3", "金额  -  8.00  -  12.00"), screen);
+            // the SKU tab, already shown in USD, follows the currency chosen on its sibling
+            phone.Do("tap SKU");
+            Assert.Contains("toolbar: [GBP]", phone.WaitFor("toolbar: [GBP]"));
         }
 
         [Fact]

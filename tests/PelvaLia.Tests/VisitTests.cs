@@ -15,7 +15,7 @@ namespace PelvaLia.Tests
             phone.Do("tap 菜单");
             phone.Do("tap 访问");
             phone.Do("tap 时段");
-            foreach (var (day, n) in new[] { (0, 8), (1, 2), (2, 4), (3, 0), (7, 1) }) AnalysisData.Shows(phone, $"\n{AnalysisData.Day(day)}: {n}\n");
+            foreach (var (day, n) in new[] { (0, 8), (1, 2), (2, 4), (3, 6), (7, 1) }) AnalysisData.Shows(phone, $"\n{AnalysisData.Day(day)}: {n}\n");
             phone.Do("tap 国家");
             // pie over the last three days, table per day (today, yesterday, the day before, the same day last week)
             AnalysisData.Shows(phone, "美国: 64.29%\n英国: 21.43%\n德国: 14.29%\n今天  昨天  前天  上周同日\n美国  5  -  4  -\n英国  3  -  -  -\n德国  -  2  -  -\n法国  -  -  -  1\n合计  8  2  4  1");
