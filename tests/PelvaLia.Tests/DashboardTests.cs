@@ -96,7 +96,7 @@ namespace PelvaLia.Tests
             AnalysisData.Shows(phone, "新刊登\n今天  昨天  前天\n数量  2  1  1\nSKU  2  1  1\n金额  30.00  30.00  40.00\nFeeInsertion  0.40  0.35  0.45\nFeeSubtitle  1.00  -  -\n费用合计  1.40  0.35  0.45");
             AnalysisData.Shows(phone, "结束刊登\n今天  昨天  前天\n数量  1  -  -\nSKU  1  -  -\n金额  50.00  -  -\nFeeInsertion  0.55  -  -\n费用合计  0.55  -  -");
             AnalysisData.Shows(phone, "美国  3  -  2  1\n英国  1  1  -  -\n德国  1  -  1  -");
-            // yesterday against the day before: the growth rate, 100% when the day before had none
+            // yesterday against the day before: the growth rate, 100% when only the day before had none
             AnalysisData.Shows(phone, "新订单  1  1  0.00%  1");
             AnalysisData.Shows(phone, "订单金额  50.00  100.00  150.00%  40.00");
             AnalysisData.Shows(phone, "已付款订单  1  1  100%  -");
@@ -114,6 +114,11 @@ namespace PelvaLia.Tests
             AnalysisData.Shows(phone, "eBay站点  刊登  拍卖  一口价  多属性\n美国  1  -  -  1\neBay消息");
             AnalysisData.Shows(phone, "新订单  -  1");
             phone.Do("tap Beta");
+            phone.Do("tap Alpha");
+            // no orders yesterday nor the day before: no growth
+            AnalysisData.Shows(phone, "toolbar: [Alpha] [USD]");
+            AnalysisData.Shows(phone, "新订单\n1\n-  0.00%");
+            phone.Do("tap Alpha");
             phone.Do("tap All");
             AnalysisData.Shows(phone, "toolbar: [All] [USD]");
         }
