@@ -76,7 +76,7 @@ comboBoxCurrency = this.FindByName<global::Syncfusion.XForms.ComboBox.SfComboBox
                 WidthRequest = 16d,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center,
-                Source = ImageSource.FromFile("ic_global_multipleselected.png")
+                Source = ImageSource.FromFile("ic_global_multipleunselect.png")
             };
             iconLayout.Children.Add(icon);
             content.Children.Add(iconLayout);
