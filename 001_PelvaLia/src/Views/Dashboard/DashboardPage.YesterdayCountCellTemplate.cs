@@ -4,7 +4,7 @@ namespace PelvaLia.Views.Dashboard
 {
     public partial class DashboardPage
     {
-        private sealed partial class im
+        private sealed partial class YesterdayCountCell
         {
             internal object LoadDataTemplate()
             {
