@@ -41,17 +41,8 @@ namespace PelvaLia.ViewModels.Account
                     typeof(CommentListViewModel).FullName,
                     async () =>
                     {
-                        ResultData<List<MobileCommentEntity>> data = await CommentService.SearchMobileCommentAsync(param);
                         // A failed call or a missing list is passed on as the response itself.
-                        if (!data.IsSuccess)
-                        {
-                            return data;
-                        }
-                        if (data.Data == null)
-                        {
-                            return data;
-                        }
-                        return data;
+                        return await CommentService.SearchMobileCommentAsync(param);
                     },
                     DateTime.Now.AddSeconds(3),
                      false);
