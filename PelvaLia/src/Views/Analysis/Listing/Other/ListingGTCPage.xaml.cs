@@ -20,7 +20,6 @@ namespace PelvaLia.Views.Analysis.Listing.Other
     public partial class ListingGTCPage : CustomBaseListingContentPage
     {
         bool hasInitialize = false;
-        int loadingCount = 0;
         const string gtcCountBaseCacheKey = "PelvaLia.Views.Analysis.Listing.Other.ListingGTCPage.GTCCount";
         const string gtcTableCountBaseCacheKey = "PelvaLia.Views.Analysis.Listing.Other.ListingGTCPage";
 
@@ -35,7 +34,7 @@ namespace PelvaLia.Views.Analysis.Listing.Other
                 toolbarItemCurrency.Text = AppPreferences.CurrentSelectedCurrency;
                 RefreshDataFromAPIAsync();
             }
-            SubscribeEbayUserAndEbaySiteChange(RefreshDataFromAPIAsync);
+            SubscribeEbayUserAndEbaySiteChange(() => RefreshDataFromAPIAsync());
             SubscribeCurrencyChange();
         }
 
@@ -47,7 +46,7 @@ namespace PelvaLia.Views.Analysis.Listing.Other
             });
         }
 
-        async void RefreshDataFromAPIAsync() {
+        async Task RefreshDataFromAPIAsync() {
             if (!AppPreferences.ProHasBeenPurchased && Device.RuntimePlatform == Device.iOS) {
                 pleaseUpgradeToProfessionalVersionStackLayout.IsVisible = true;
                 return;
@@ -56,7 +55,6 @@ namespace PelvaLia.Views.Analysis.Listing.Other
                 pleaseUpgradeToProfessionalVersionStackLayout.IsVisible = false;
             }
             pullToRefresh.IsRefreshing = true;
-            loadingCount++;
             try {
                 //gtc count
                 string ebayListingGTCCountParamJsonStr = JsonConvert.SerializeObject(GetEbayListingGTCCountParam());
@@ -131,7 +129,6 @@ namespace PelvaLia.Views.Analysis.Listing.Other
                 LoggerHelper.Current.Error(ex.ToString());
             }
             finally {
-                loadingCount--;
                 await Task.Delay(500);
                 pullToRefresh.IsRefreshing = false;
             }
@@ -171,10 +168,7 @@ namespace PelvaLia.Views.Analysis.Listing.Other
 
         async void OnPullToRefreshRefreshing(object sender, EventArgs args) {
             pullToRefresh.IsRefreshing = true;
-            RefreshDataFromAPIAsync();
-            do {
-                await Task.Delay(500);
-            } while (loadingCount > 0);
+            await RefreshDataFromAPIAsync();
             pullToRefresh.IsRefreshing = false;
         }
 
