@@ -81,7 +81,7 @@ namespace PelvaLia.Tests
         public string DataFile { get; }
         public ServerProcess(string dataFile = null) : this(FreePort(), dataFile) { }
         ServerProcess(int port, string dataFile)
-            : base(Paths.Built("Server", "Server"), $"--urls http://127.0.0.1:{port}" + (dataFile == null ? "" : $" --data \"{dataFile}\""))
+            : base(Paths.Built("Server", "Server"), $"--urls http://127.0.0.1:{port} --Logging:LogLevel:Microsoft.AspNetCore.Hosting.Diagnostics=Information" + (dataFile == null ? "" : $" --data \"{dataFile}\""))
         {
             Url = $"http://127.0.0.1:{port}";
             DataFile = dataFile;

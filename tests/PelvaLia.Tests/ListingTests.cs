@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace PelvaLia.Tests
@@ -83,12 +84,17 @@ namespace PelvaLia.Tests
         [Fact]
         public void OtherShowsListTypesAndTheComingGtcRenewals()
         {
+            var from = server.Output.Length;
+            int GtcCountRequests(string stage) => server.Output.Substring(from).Split('\n').Count(l => l.Contains("Request " + stage) && l.Contains("/GetGTCCount "));
             using var phone = AnalysisData.SignedIn(server);
             Open(phone, "刊登类型");
             AnalysisData.Shows(phone, "一口价: 50%\n拍卖: 25%\n多属性: 25%\n一口价: 100%\n新刊登\n");
             AnalysisData.Shows(phone, "一口价  今天  昨天  前天\n数量  1  -  1\nSKU  1  -  1\n金额  10.00  -  40.00\n");
+            // The sign-in's prefetch caches the GTC counts under the page's own keys, so the page asks for them no second time.
+            Assert.True(SignInTests.Eventually(() => GtcCountRequests("finished") == 1), "no prefetch of the GTC counts");
             phone.Do("tap GTC");
             AnalysisData.Shows(phone, $"{AnalysisData.Day(0)}: 0\n{AnalysisData.Day(-1)}: 1\n{AnalysisData.Day(-2)}: 0\n");
+            Assert.Equal(1, GtcCountRequests("starting"));
             AnalysisData.Shows(phone, "数量  0  1  0  0\nFeeInsertion  0.00  0.65  0.00  0.00\n费用合计  0.00  0.65  0.00  0.00");
             phone.Do("tap eBay账号");
             phone.Do("tap 全选");

@@ -33,7 +33,7 @@ namespace PelvaLia.Tests
         readonly Backend backend;
         public SignInTests(Backend backend) => this.backend = backend;
 
-        static bool Eventually(Func<bool> condition, int timeoutMs = 30000)
+        internal static bool Eventually(Func<bool> condition, int timeoutMs = 30000)
         {
             var sw = Stopwatch.StartNew();
             while (!condition()) { if (sw.ElapsedMilliseconds > timeoutMs) return false; Thread.Sleep(250); }

@@ -50,7 +50,7 @@ namespace PelvaLia.ViewModels
                     new EbayMsgReplyParam()
                     {
                         EbayUserKey = EbayMsgCustomEntity.EbayUserKey,
-                        EbayMsgQueueKey = EbayMsgCustomEntity.EbayUserKey,
+                        EbayMsgQueueKey = Guid.Empty,
                         Body = ReplyContent,
                         Subject = EbayMsgCustomEntity.EbayMsgSubject,
                         EbayBuyerID = EbayMsgCustomEntity.EbayBuyerID,

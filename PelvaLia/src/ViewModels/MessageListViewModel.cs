@@ -249,6 +249,7 @@ namespace PelvaLia.ViewModels
                 else
                 {
                     PromptHelper.PromptFailure(LocalResources["Failure"], $"");
+                    return;
                 }
 
                 MessageCollection.Remove(message);

@@ -30,7 +30,9 @@ namespace PelvaLia.ViewModels.Analysis.Listing.Other
                 string gtcCountCacheKey = EncryptHelper.GetMD5(JsonConvert.SerializeObject(GetEbayListingGTCCountParam()));
                 var gtcCountResult = await CacheHelper.GetOrSetAsync(gtcCountBaseCacheKey + gtcCountCacheKey, async () =>
                 {
-                    var data = await OnLineAnalysisService.GetEbayListingGTCCount(GetEbayListingGTCCountParam());
+                    var param = GetEbayListingGTCCountParam();
+                    param.NowTime = DateTime.Now;
+                    var data = await OnLineAnalysisService.GetEbayListingGTCCount(param);
                     return CheckResultData(data);
 
                 }, DateTime.Now.AddMinutes(120));
@@ -73,7 +75,6 @@ namespace PelvaLia.ViewModels.Analysis.Listing.Other
                 param.EbaySites = AppPreferences.CurrentSelectedEbaySiteList.Select(s => s.EbaySiteID).ToList();
             }
 
-            param.NowTime = DateTime.Now;
             param.TimeZone = UserInfoPreferences.TimeZone;
             return param;
         }
